@@ -23,7 +23,7 @@ public class AutoResetSaves : MonoBehaviour
     {
         // --- ПУНКТ 2a: Сохраненный язык ---
         // Запоминаем текущий язык перед удалением данных
-        string currentLang = PlayerPrefs.GetString("lang", "ru"); // "ru" - язык по умолчанию, если ничего нет
+        string currentLang = PlayerPrefs.GetString("lang", "EN"); // "EN" - язык по умолчанию в LangLoad, если ничего нет
 
         // --- ПУНКТ 3a: Удаление лишних данных ---
         // PlayerPrefs.DeleteAll() стирает ВСЕ записи.

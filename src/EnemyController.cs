@@ -29,7 +29,7 @@ public class EnemyController : MonoBehaviour {
     private float startedValue;
     private Animator anim;
     private Rigidbody2D rb;
-    private Pause _pause;
+    private PauseManagerCustom _pause;
     private State _state;
 
 
@@ -72,7 +72,7 @@ public class EnemyController : MonoBehaviour {
         startedValue = TimerInf;
         CanDead = true;
         _onEart = true;
-        _pause = GameObject.Find("Pause").GetComponent<Pause>();
+        _pause = GameObject.Find("Pause").GetComponent<PauseManagerCustom>();
     }
     private void FixedUpdate()
     {
@@ -92,7 +92,7 @@ public class EnemyController : MonoBehaviour {
         
         // The key ends control at any time; the gamepad button is ignored while paused. CanDead
         // gates both the key and the timer.
-        if (((Input.GetKeyDown(KeyCode.E)) || (Input.GetKeyDown(KeyCode.JoystickButton2) && _pause.isPaused == false)) || TimerInf <= 0)
+        if (((Input.GetKeyDown(KeyCode.E)) || (Input.GetKeyDown(KeyCode.JoystickButton2) && _pause.IsPaused == false)) || TimerInf <= 0)
         {
             if (CanDead)
             {

@@ -5,18 +5,18 @@ public class KeyboardController : MonoBehaviour
     [SerializeField] PlayerController Player;
     [SerializeField] PlayerInfection PlayerInf;
     [SerializeField] PlayerMutation PlayerMut;
-    [SerializeField] Pause _pause;
+    [SerializeField] PauseManagerCustom _pause;
 
     void Start()
     {
         Player = GetComponent<PlayerController>();
-        _pause = GameObject.Find("Pause").GetComponent<Pause>();
+        _pause = GameObject.Find("Pause").GetComponent<PauseManagerCustom>();
     }
 
     void Update()
     {
         // Input is skipped only when the player is disabled and the game is paused together.
-        if(!Player.enabled && _pause.isPaused)
+        if(!Player.enabled && _pause.IsPaused)
         {
             return;
         }

@@ -40,7 +40,7 @@ public class PlayerController : LifeCreature
     }
     private States _playerState;
     private int _maxBullet = 5;
-    private Pause _pause;
+    private PauseManagerCustom _pause;
     /// <summary>
     /// Called once the takeover animation finishes. The camera follows the taken-over object and
     /// the hero object is switched off until control returns.
@@ -70,7 +70,7 @@ public class PlayerController : LifeCreature
     }
     public void Move()
     {
-        if (_pause.isPaused) return;
+        if (_pause.IsPaused) return;
 
         // Shooting blocks movement until Fire() resets the state to Idle.
         if (!infecting && Life == true && _playerState != States.Shooting)
@@ -136,7 +136,7 @@ public class PlayerController : LifeCreature
     }
     public void Jump()
     {
-        if (_pause.isPaused) return;
+        if (_pause.IsPaused) return;
 
         if (onEart == true && Life == true && _playerState != States.Shooting && MutationNum != 2)
         {
@@ -163,7 +163,7 @@ public class PlayerController : LifeCreature
     {
         Init();
         cam = GameObject.Find("CameraPlayer").GetComponent<PlayerCamera>();
-        _pause = GameObject.Find("Pause").GetComponent<Pause>();
+        _pause = GameObject.Find("Pause").GetComponent<PauseManagerCustom>();
     }
 
     private void Update()

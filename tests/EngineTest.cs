@@ -1,0 +1,21 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Base of every test: the engine's static state is cleared before each one.</summary>
+public abstract class EngineTest : IDisposable
+{
+    protected EngineTest() => Host.Reset();
+    public void Dispose() => Host.Reset();
+
+    /// <summary>A new object in the running scene, with a tag and a position.</summary>
+    protected static GameObject Make(string name, Vector3 position = default, string tag = "Untagged", Transform parent = null)
+    {
+        var go = new GameObject(name) { tag = tag };
+        if (parent != null) go.transform.parent = parent;
+        go.transform.position = position;
+        return go;
+    }
+}
