@@ -145,12 +145,14 @@ public class BossProfessor : Boss
     }
 
     /// <summary>
-    /// The plasma reports back here; after three hits FirstAttack ends the attack.
+    /// The plasma reports back here and hands back to FirstAttack, which fires the next shot or,
+    /// after three hits, ends the attack.
     /// </summary>
     public void OnPlasmaHit()
     {
         _wasShoot = false;
         _firstAttackNum++;
+        _state = State.FirstAttack;
     }
     #endregion
 

@@ -70,8 +70,8 @@ public class BossRat : Boss
 
     #region RVOTA
     /// <summary>
-    /// Idle is set without _waitAttack, so the cycle waits for three OnRvotaHit calls through
-    /// FirstAttack.
+    /// Idle is set without _waitAttack, so no new attack starts while the rvota flies; OnRvotaHit
+    /// hands back to FirstAttack.
     /// </summary>
     public void RvotaShot()
     {
@@ -86,6 +86,7 @@ public class BossRat : Boss
     {
         _wasShoot = false;
         _firstAttackNum++;
+        _state = State.FirstAttack;
     }
     #endregion
 

@@ -91,6 +91,7 @@ public class HomingRocket : MonoBehaviour
 
     private void OnTriggerStay2D(Collider2D collision)
     {
+        if (IsDestroy) return;
         if(collision.gameObject.tag == "Player")
         {
             collision.gameObject.GetComponent<Health>().ApplyDamage(_damage);

@@ -179,7 +179,7 @@ public class KeyButton : MonoBehaviour
 
     void OnTriggerStay2D(Collider2D collision)
     {
-        if (HelperGo != null && !HelperGo.activeSelf && stay)
+        if (HelperGo != null && !HelperGo.activeSelf && stay && (!OneTimeButton || !_wasPressed))
         {
             if (collision.CompareTag("Player"))
                 HelperGo.SetActive(true);

@@ -17,7 +17,8 @@ public class RestrictedArea : MonoBehaviour
         }
     }
     /// <summary>
-    /// Leaving restores dying and the timer, even if another restricted zone still overlaps.
+    /// Leaving restores dying and the timer; another restricted zone that still overlaps takes
+    /// them back on its next Stay.
     /// </summary>
     private void OnTriggerExit2D(Collider2D collision)
     {
@@ -30,7 +31,7 @@ public class RestrictedArea : MonoBehaviour
     }
     private void OnTriggerStay2D(Collider2D collision)
     {
-        if(collision.tag == "InfFo" && collision.gameObject.GetComponent<EnemyController>().CanDead == true)
+        if(collision.tag == "InfGo" && collision.gameObject.GetComponent<EnemyController>().CanDead == true)
         {
             var go = collision.gameObject.GetComponent<EnemyController>();
             go.CanDead = false;

@@ -56,6 +56,7 @@ public class TypewriterEffect : MonoBehaviour
         for (int i = 0; i <= fullText.Length; i++)
         {
             _currentDisplayedText = fullText.Substring(0, i);
+            _uiText.text = _currentDisplayedText;
             yield return new WaitForSeconds(delayBetweenChars);
         }
 

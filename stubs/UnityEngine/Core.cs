@@ -42,8 +42,7 @@ namespace UnityEngine
 
         public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
         public static T[] FindObjectsOfType<T>() where T : Object =>
-            Engine.SceneObjects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<T>()
-                .Where(c => c is not Behaviour b || b.enabled).ToArray();
+            Engine.SceneObjects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<T>().ToArray();
     }
 
     public sealed class GameObject : Object
@@ -295,13 +294,9 @@ namespace UnityEngine
         // ---- lifetime ----
         internal static Component AddComponent(GameObject go, Type type, Action<Component> setup)
         {
-            foreach (var req in type.GetCustomAttributes(true).Where(a => a.GetType().Name == "RequireComponentAttribute"))
-                foreach (var f in req.GetType().GetFields().Cast<MemberInfo>().Concat(req.GetType().GetProperties()))
-                {
-                    var v = f is FieldInfo fi ? fi.GetValue(req) : ((PropertyInfo)f).GetValue(req);
-                    foreach (var t in v as Type[] ?? (v is Type one ? new[] { one } : Array.Empty<Type>()))
-                        if (!go.components.Any(c => t.IsInstanceOfType(c))) AddComponent(go, t, null);
-                }
+            foreach (var req in type.GetCustomAttributes(true).OfType<RequireComponent>())
+                foreach (var t in req.Types)
+                    if (!go.components.Any(c => t.IsInstanceOfType(c))) AddComponent(go, t, null);
             var comp = (Component)Activator.CreateInstance(type);
             if (comp is Transform tr)
             {
@@ -330,11 +325,11 @@ namespace UnityEngine
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     var ft = f.FieldType;
-                    if (f.IsNotSerialized || f.GetValue(target) != null || typeof(Object).IsAssignableFrom(ft) || typeof(Delegate).IsAssignableFrom(ft)
+                    if (f.Attributes.HasFlag(FieldAttributes.NotSerialized) || f.GetValue(target) != null || typeof(Object).IsAssignableFrom(ft) || typeof(Delegate).IsAssignableFrom(ft)
                         || !(f.IsPublic || f.GetCustomAttributes(true).Any(a => a.GetType().Name == "SerializeField"))) continue;
                     if (ft == typeof(string)) f.SetValue(target, "");
                     else if (ft.IsArray) f.SetValue(target, Array.CreateInstance(ft.GetElementType(), 0));
-                    else if (ft.IsClass && !ft.IsAbstract && (ft.IsSerializable || ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)))
+                    else if (ft.IsClass && !ft.IsAbstract && (ft.Attributes.HasFlag(TypeAttributes.Serializable) || ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)))
                         f.SetValue(target, Activator.CreateInstance(ft));
                 }
         }
@@ -493,7 +488,7 @@ namespace UnityEngine
         {
             for (var t = type; t != null && t != typeof(Object) && t != typeof(object); t = t.BaseType)
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (!f.IsNotSerialized && !(src is Transform && f.DeclaringType == typeof(Transform)))
+                    if (!f.Attributes.HasFlag(FieldAttributes.NotSerialized) && !(src is Transform && f.DeclaringType == typeof(Transform)))
                         f.SetValue(dst, Remap(f.GetValue(src), map));
         }
 

@@ -25,8 +25,13 @@ namespace UnityEngine
             set => bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic;
         }
 
-        public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force) =>
-            linearVelocity += force / mass * (mode == ForceMode2D.Force ? Time.fixedDeltaTime : 1f);
+        // As in the engine, a Force push waits for the next physics step; an Impulse is at once.
+        internal Vector2 force;
+        public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
+        {
+            if (mode == ForceMode2D.Force) this.force += force;
+            else linearVelocity += force / mass;
+        }
     }
 
     // The 3D body, only as far as PlayerStun uses it: plain state, never moved.
@@ -87,6 +92,8 @@ namespace UnityEngine
                 foreach (var rb in go.GetComponents<Rigidbody2D>())
                 {
                     if (rb == null || !rb.simulated || rb.bodyType == RigidbodyType2D.Static) continue;
+                    rb.linearVelocity += rb.force / rb.mass * dt;
+                    rb.force = Vector2.zero;
                     float dx = (rb.constraints & RigidbodyConstraints2D.FreezePositionX) != 0 ? 0 : rb.linearVelocity.x * dt;
                     float dy = (rb.constraints & RigidbodyConstraints2D.FreezePositionY) != 0 ? 0 : rb.linearVelocity.y * dt;
                     if (dx != 0 || dy != 0) rb.transform.position = rb.transform.position + new Vector3(dx, dy, 0);
@@ -116,8 +123,10 @@ namespace UnityEngine
 
             foreach (var p in contactOrder)
                 if (!nowSet.Contains(p)) SendPair(p, "OnTriggerExit2D");
-            foreach (var p in now)
-                SendPair(p, contacts.Contains(p) ? "OnTriggerStay2D" : "OnTriggerEnter2D");
+            // A collider turned off by an earlier message of this step meets nothing more, as in the engine.
+            foreach (var p in now.ToList())
+                if (p.Item1.isActiveAndEnabled && p.Item2.isActiveAndEnabled) SendPair(p, contacts.Contains(p) ? "OnTriggerStay2D" : "OnTriggerEnter2D");
+                else if (!contacts.Contains(p)) now.Remove(p);
 
             contacts.Clear();
             contactOrder.Clear();
