@@ -17,7 +17,6 @@ public static class Level
         go.AddComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.FreezeRotation;
         go.AddComponent<BoxCollider2D>();
         go.AddComponent<CapsuleCollider2D>();
-        Host.Add<Health>(go, "HitPoints", hitPoints, "_damageTime", 0.5f, "_coloredTime", 0.2f);
         var shotPos = Child("ShotPos", go, new Vector3(0.6f, 0, 0));
         var helper = Child("Helper", go, Vector3.zero);
         var walk = go.AddComponent<AudioSource>();
@@ -26,6 +25,7 @@ public static class Level
         jump.clip = new AudioClip { length = 0.3f };
         var player = Host.Add<PlayerController>(go, "Speed", 5f, "JumpForce", 300f, "ShotPos", shotPos.transform,
             "HelperGo", helper, "AUDIO", new[] { walk, jump });
+        Host.Add<Health>(go, "HitPoints", hitPoints, "_damageTime", 0.5f, "_coloredTime", 0.2f);
 
         var foot = Child("Foot", go, new Vector3(0, -0.5f, 0));
         Host.Set(foot.AddComponent<BoxCollider2D>(), "isTrigger", true, "size", new Vector2(0.8f, 0.2f));

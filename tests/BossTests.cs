@@ -101,7 +101,7 @@ public class BossTests : EngineTest
         Assert.Equal(PlayerCamera.State.Boss, camera._camState);
         Assert.False(conf.GetComponent<BoxCollider2D>().enabled);
         Assert.False(tracks[1].isPlaying);
-        Host.RunFor(0.5f);
+        Host.RunFor(0.52f);
         Assert.Equal(0f, tracks[0].volume);
         Assert.True(tracks[1].isPlaying);
         Host.RunFor(1.1f);

@@ -33,12 +33,8 @@ namespace UnityEngine
 
         public static void Destroy(Object obj, float t = 0f) => Engine.Destroy(obj, t);
 
-        public static T Instantiate<T>(T original) where T : Object => Engine.Clone(original, null, null, null);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => Engine.Clone(original, null, null, parent);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
-            Engine.Clone(original, position, rotation, null);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object =>
-            Engine.Clone(original, position, rotation, parent);
+            Engine.Clone(original, position, rotation);
 
         public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
         public static T[] FindObjectsOfType<T>() where T : Object =>
@@ -52,7 +48,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         public int layer;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, true) { }
         internal GameObject(string name, bool inScene)
         {
@@ -64,7 +59,7 @@ namespace UnityEngine
         public Transform transform => (Transform)components[0];
         public GameObject gameObject => this;
         public bool activeSelf => activeSelfFlag;
-        public bool active { get => activeInHierarchy; set => SetActive(value); }
+        public bool active => activeInHierarchy;
         public bool activeInHierarchy => activeSelfFlag && (transform.parent is null || transform.parent.gameObject.activeInHierarchy);
         public bool CompareTag(string t) => tag == t;
 
@@ -157,7 +152,7 @@ namespace UnityEngine
         public static void print(object message) => Console.WriteLine(message);
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         public Vector3 localPosition;
         public Quaternion localRotation = Quaternion.identity;
@@ -166,9 +161,7 @@ namespace UnityEngine
         [NonSerialized] internal readonly List<Transform> children = new List<Transform>();
 
         public Transform parent { get => _parent; set => SetParent(value); }
-        public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
-        public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 
         public void SetParent(Transform value, bool worldPositionStays = true)
         {
@@ -206,10 +199,9 @@ namespace UnityEngine
             get => _parent is null ? localRotation : _parent.rotation * localRotation;
             set => localRotation = _parent is null ? value : Quaternion.Inverse(_parent.rotation) * value;
         }
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
+        public Vector3 eulerAngles => rotation.eulerAngles;
         public Vector3 right => rotation * new Vector3(1, 0, 0);
         public Vector3 up => rotation * new Vector3(0, 1, 0);
-        public Vector3 forward => rotation * new Vector3(0, 0, 1);
         public void Rotate(Vector3 eulers) => localRotation = localRotation * Quaternion.Euler(eulers);
 
         public Vector3 TransformPoint(Vector3 p)
@@ -336,7 +328,7 @@ namespace UnityEngine
 
         private static void Wake(MonoBehaviour mb)
         {
-            if (!mb.awoken) { mb.awoken = true; Call(mb, "Awake"); }
+            if (!mb.awoken) { Call(mb, "Awake"); mb.awoken = true; }
             if (mb.enabled && !mb.destroyed && mb.go.activeInHierarchy) Call(mb, "OnEnable");
         }
 
@@ -396,6 +388,11 @@ namespace UnityEngine
         // ---- coroutines ----
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
+            if (owner.go is not { inScene: true } || !owner.go.activeInHierarchy)
+            {
+                Debug.LogError("Coroutine not started: '" + owner.go?.name + "' is inactive.");
+                return null;
+            }
             var co = new Coroutine { owner = owner };
             co.stack.Push(routine);
             coroutines.Add(co);
@@ -442,7 +439,7 @@ namespace UnityEngine
         }
 
         // ---- Instantiate ----
-        internal static T Clone<T>(T original, Vector3? position, Quaternion? rotation, Transform parent) where T : Object
+        internal static T Clone<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
             var rootGo = original as GameObject ?? (original as Component).go;
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
@@ -475,10 +472,8 @@ namespace UnityEngine
             var root = CopyGo(rootGo, null);
             foreach (var pair in map.ToList())
                 if (pair.Key is Component c) CopyFields(c, pair.Value, c.GetType(), map);
-            var rt = root.transform;
-            if (parent is not null) rt.SetParent(parent, position is null);
-            if (position is Vector3 p) rt.position = p;
-            if (rotation is Quaternion r) rt.rotation = r;
+            root.transform.position = position;
+            root.transform.rotation = rotation;
             foreach (var g in made) Register(g);
             Activate(made.Where(g => g.activeInHierarchy));
             return (T)map[original];
@@ -542,17 +537,19 @@ namespace UnityEngine
         {
             Time.frameCount++;
             RunStarts();
+            float frameTime = Time.time + dt * Time.timeScale;
             _fixedClock += dt * Time.timeScale;
             while (_fixedClock >= Time.fixedDeltaTime - 1e-6f)
             {
                 _fixedClock -= Time.fixedDeltaTime;
+                Time.time = frameTime - _fixedClock;
                 Time.deltaTime = Time.fixedDeltaTime;
                 Each("FixedUpdate");
                 Physics2D.Step(Time.fixedDeltaTime);
                 RunStarts();
             }
             Time.deltaTime = dt * Time.timeScale;
-            Time.time += Time.deltaTime;
+            Time.time = frameTime;
             Each("Update");
             foreach (var t in timers.Where(t => t.due <= Time.time).ToList())
             {
@@ -594,7 +591,6 @@ namespace UnityEngine.Events
         private List<UnityAction> _listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) => _listeners.Add(call);
         public void RemoveListener(UnityAction call) => _listeners.Remove(call);
-        public void RemoveAllListeners() => _listeners.Clear();
         public void Invoke()
         {
             foreach (var l in _listeners.ToList())

@@ -8,7 +8,7 @@ namespace UnityEngine
         None, A, D, E, F, Q, S, W, Space, Return, Escape, Delete, LeftControl,
         UpArrow, DownArrow, LeftArrow, RightArrow, Mouse0,
         JoystickButton0, JoystickButton1, JoystickButton2, JoystickButton3,
-        JoystickButton4, JoystickButton5, JoystickButton6, JoystickButton7
+        JoystickButton4, JoystickButton5
     }
 
     public static class Input

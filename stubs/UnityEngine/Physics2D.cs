@@ -7,7 +7,7 @@ using System.Runtime.CompilerServices;
 namespace UnityEngine
 {
     [Flags]
-    public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezeRotation = 4, FreezePosition = 3, FreezeAll = 7 }
+    public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezeRotation = 4, FreezeAll = 7 }
     public enum RigidbodyType2D { Dynamic = 0, Kinematic = 1, Static = 2 }
     public enum ForceMode2D { Force = 0, Impulse = 1 }
 
@@ -26,11 +26,12 @@ namespace UnityEngine
         }
 
         // As in the engine, a Force push waits for the next physics step; an Impulse is at once.
+        // Only a Dynamic body takes either.
         internal Vector2 force;
         public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
         {
             if (mode == ForceMode2D.Force) this.force += force;
-            else linearVelocity += force / mass;
+            else if (bodyType == RigidbodyType2D.Dynamic) linearVelocity += force / mass;
         }
     }
 
@@ -70,7 +71,6 @@ namespace UnityEngine
     {
         public Collider2D collider; // null when nothing was hit
         public Vector2 point;
-        public float distance;
     }
 
     public static class Physics2D
@@ -92,7 +92,7 @@ namespace UnityEngine
                 foreach (var rb in go.GetComponents<Rigidbody2D>())
                 {
                     if (rb == null || !rb.simulated || rb.bodyType == RigidbodyType2D.Static) continue;
-                    rb.linearVelocity += rb.force / rb.mass * dt;
+                    if (rb.bodyType == RigidbodyType2D.Dynamic) rb.linearVelocity += rb.force / rb.mass * dt;
                     rb.force = Vector2.zero;
                     float dx = (rb.constraints & RigidbodyConstraints2D.FreezePositionX) != 0 ? 0 : rb.linearVelocity.x * dt;
                     float dy = (rb.constraints & RigidbodyConstraints2D.FreezePositionY) != 0 ? 0 : rb.linearVelocity.y * dt;
@@ -162,11 +162,7 @@ namespace UnityEngine
                 if (!Slab(start.x, dx, box.x0, box.x1, ref t0, ref t1) || !Slab(start.y, dy, box.y0, box.y1, ref t0, ref t1)) continue;
                 if (t0 < best) { best = t0; hit.collider = c; }
             }
-            if (hit.collider != null)
-            {
-                hit.point = new Vector2(start.x + dx * best, start.y + dy * best);
-                hit.distance = best * (float)Math.Sqrt(dx * dx + dy * dy);
-            }
+            if (hit.collider != null) hit.point = new Vector2(start.x + dx * best, start.y + dy * best);
             return hit;
         }
 

@@ -98,7 +98,7 @@ namespace UnityEngine
     {
         // Host side: the stand-in display's modes (a display may list a mode twice) and its current mode.
         public static Resolution[] Modes;
-        public static Resolution currentResolution { get; set; }
+        public static Resolution currentResolution { get; private set; }
         public static bool fullScreen { get; set; }
         public static Resolution[] resolutions => (Resolution[])Modes.Clone();
 
