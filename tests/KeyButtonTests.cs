@@ -55,16 +55,21 @@ public class KeyButtonTests : EngineTest
 
         Make("Loader").AddComponent<SceneLoader>().DeleteKeys();
         Assert.False(PlayerPrefs.HasKey("Door1"));
-        player.transform.position = new Vector3(5, 0, 0);
-        Host.Run(1);
-        player.transform.position = Vector3.zero;
-        Host.Run(1);
+        StepOutAndBackIn(player.transform);
         Host.Tap(KeyCode.F);
         Assert.Equal(2, presses);
         Assert.Equal(1, PlayerPrefs.GetInt("Door1"));
 
         Application.Quit();
         Assert.False(PlayerPrefs.HasKey("Door1"));
+    }
+
+    private static void StepOutAndBackIn(Transform unit)
+    {
+        unit.position = new Vector3(5, 0, 0);
+        Host.Run(1);
+        unit.position = Vector3.zero;
+        Host.Run(1);
     }
 
     [Fact]
@@ -84,10 +89,7 @@ public class KeyButtonTests : EngineTest
         Assert.Equal(0, presses);
 
         control.enabled = true;
-        body.transform.position = new Vector3(5, 0, 0);
-        Host.Run(1);
-        body.transform.position = Vector3.zero;
-        Host.Run(1);
+        StepOutAndBackIn(body.transform);
         Host.Tap(KeyCode.F);
         Assert.Equal(1, presses);
         Assert.Equal(3, health.HitPoints);
