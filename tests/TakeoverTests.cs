@@ -105,6 +105,21 @@ public class TakeoverTests : EngineTest
     }
 
     [Fact]
+    public void AfterLeavingOneBodyTheHeroTakesOverASecondBodyOfTheLevel()
+    {
+        Hero();
+        var first = Body(1.5f);
+        var second = Body(6f);
+        TakeOver(first);
+        Host.Tap(KeyCode.E);
+        player.transform.position = new Vector3(5, 0, 0);
+        Host.Run(2);
+        Assert.True(prompt.activeSelf);
+        Host.Tap(KeyCode.E);
+        Assert.True(player.infecting && !second.GetComponent<EnemyBasik>().enabled);
+    }
+
+    [Fact]
     public void NoTakeoverWithoutASightLineOrInTheThirdForm()
     {
         Hero();
@@ -169,6 +184,8 @@ public class TakeoverTests : EngineTest
         var end = Host.Get<UnityEvent>(item.AddComponent<InfectionItem>(), "OnEndInfection");
         end.AddListener(() => player.gameObject.SetActive(true));
         end.AddListener(player.EndInf);
+        int ends = 0;
+        end.AddListener(() => ends++);
         Host.Run(2);
         Assert.True(prompt.activeSelf);
 
@@ -180,5 +197,8 @@ public class TakeoverTests : EngineTest
         Host.Tap(KeyCode.E);
         Assert.True(player.gameObject.activeSelf && anim.GetBool("Dead") && !anim.GetBool("Vselenie"));
         Assert.Same(player.transform, Host.Get<Transform>(camera, "Target"));
+        player.transform.position = new Vector3(-9, 0, 0);
+        Host.Tap(KeyCode.E);
+        Assert.Equal(1, ends);
     }
 }

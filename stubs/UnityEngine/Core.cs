@@ -73,6 +73,7 @@ namespace UnityEngine
         {
             if (activeSelfFlag == value) return;
             var before = Engine.Subtree(this).Where(g => g.activeInHierarchy).ToList();
+            if (!value) Physics2D.EndContacts(c => before.Contains(c.gameObject));
             activeSelfFlag = value;
             if (!inScene) return;
             if (value) Engine.Activate(Engine.Subtree(this).Where(g => g.activeInHierarchy && !before.Contains(g)));
@@ -117,6 +118,7 @@ namespace UnityEngine
             {
                 if (_enabled == value) return;
                 _enabled = value;
+                if (!value && this is Collider2D self) Physics2D.EndContacts(c => ReferenceEquals(c, self));
                 if (this is MonoBehaviour mb && go.inScene && go.activeInHierarchy && mb.awoken)
                     Engine.Call(mb, value ? "OnEnable" : "OnDisable");
             }

@@ -121,17 +121,27 @@ namespace UnityEngine
                 }
             }
 
-            foreach (var p in contactOrder)
-                if (!nowSet.Contains(p)) SendPair(p, "OnTriggerExit2D");
+            foreach (var p in contactOrder.ToList())
+                if (!nowSet.Contains(p) && Forget(p)) SendPair(p, "OnTriggerExit2D");
             // A collider turned off by an earlier message of this step meets nothing more, as in the engine.
-            foreach (var p in now.ToList())
-                if (p.Item1.isActiveAndEnabled && p.Item2.isActiveAndEnabled) SendPair(p, contacts.Contains(p) ? "OnTriggerStay2D" : "OnTriggerEnter2D");
-                else if (!contacts.Contains(p)) now.Remove(p);
-
-            contacts.Clear();
-            contactOrder.Clear();
-            foreach (var p in now) { contacts.Add(p); contactOrder.Add(p); }
+            foreach (var p in now)
+            {
+                if (!p.Item1.isActiveAndEnabled || !p.Item2.isActiveAndEnabled) continue;
+                bool stay = contacts.Contains(p);
+                if (!stay) { contacts.Add(p); contactOrder.Add(p); }
+                SendPair(p, stay ? "OnTriggerStay2D" : "OnTriggerEnter2D");
+            }
         }
+
+        // As in the engine, a collider switched off, or on an object going inactive, ends each of its
+        // contacts at once: both sides hear OnTriggerExit2D and the pair is forgotten.
+        internal static void EndContacts(Func<Collider2D, bool> off)
+        {
+            foreach (var p in contactOrder.Where(p => off(p.Item1) || off(p.Item2)).ToList())
+                if (Forget(p)) SendPair(p, "OnTriggerExit2D");
+        }
+
+        static bool Forget((Collider2D, Collider2D) p) { contactOrder.Remove(p); return contacts.Remove(p); }
 
         // Each side's scripts get the other collider: the collider's object, and the object of its
         // body when that body sits on a parent.
