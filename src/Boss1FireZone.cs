@@ -12,7 +12,7 @@ public class Boss1FireZone : MonoBehaviour
     /// This assumes an object named "Player" with a Health component exists, or the lookups below
     /// throw.
     /// </summary>
-    private void Start()
+    private void Awake()
     {
         _playerGo = GameObject.Find("Player");
         _playerHealth = _playerGo.GetComponent<Health>();  

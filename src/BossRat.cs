@@ -189,10 +189,15 @@ public class BossRat : Boss
 
 
     /// <summary>
-    /// No Alive check is made here, so the attack cycle keeps running after death.
+    /// A dead boss stays idle, as the other bosses do.
     /// </summary>
     private void FixedUpdate()
     {
+        if (!Alive)
+        {
+            Idle();
+            return;
+        }
         if (_state == State.FirstAttack)
         {
             FirstAttack();

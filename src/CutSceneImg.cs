@@ -79,7 +79,7 @@ public class CutSceneImg : MonoBehaviour
             }
 
             // 2. Считаем таймер ожидания (общий)
-            _timerWait += Time.deltaTime / TimerWaitMax;
+            _timerWait += Time.deltaTime;
 
             // --- УСЛОВИЕ ВЫХОДА ---
             // Мы уходим ТОЛЬКО если:

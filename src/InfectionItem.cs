@@ -31,6 +31,7 @@ public class InfectionItem : MonoBehaviour
     }
     void InfectionEnd()
     {
+        isInfected = false;
         _anim.SetBool("Dead", true);
         _anim.SetBool("Vselenie", false);
         OnEndInfection.Invoke();

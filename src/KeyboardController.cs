@@ -15,8 +15,8 @@ public class KeyboardController : MonoBehaviour
 
     void Update()
     {
-        // Input is skipped only when the player is disabled and the game is paused together.
-        if(!Player.enabled && _pause.IsPaused)
+        // Input is skipped while the player is disabled (a guide or the pause) or the game is paused.
+        if(!Player.enabled || _pause.IsPaused)
         {
             return;
         }

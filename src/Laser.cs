@@ -43,8 +43,7 @@ public class Laser : MonoBehaviour
     void Ray2D_()
     {
         RaycastHit2D col = Physics2D.Linecast(points[0].transform.position, pos3.transform.position);
-        // With no hit, col.point is (0,0) and the beam is drawn to the world origin.
-        points[1].transform.position = col.point;
+        points[1].transform.position = col.collider != null ? (Vector3)col.point : pos3.position;
 
         if (col.collider != null && col.collider.GetComponent<Health>())
         {

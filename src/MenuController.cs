@@ -203,6 +203,7 @@ public class MenuController : MonoBehaviour
         if (CheckSelected())
             return;
         _menuButtons[_firstSelectNum].Select();
+        _buttonNum = _firstSelectNum;
     }
 
     private void Update()

@@ -18,7 +18,7 @@ public class ShakeController : MonoBehaviour
     public void StartShake(int NumPresset)
     {
         // Проверяем, существует ли шейкер и есть ли у нас пресет с таким номером
-        if (MyShaker != null && PressetShake.Length > NumPresset && PressetShake[NumPresset] != null)
+        if (MyShaker != null && NumPresset >= 0 && PressetShake.Length > NumPresset && PressetShake[NumPresset] != null)
         {
             MyShaker.Shake(PressetShake[NumPresset]);
         }

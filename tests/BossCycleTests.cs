@@ -50,6 +50,9 @@ public class BossCycleTests : EngineTest
         Until(() => anim.GetBool("Attack2"));
         ClawVolleys(rat);
         Until(() => anim.GetBool("Attack1"));
+        Hit(rat, 10);
+        Host.RunFor(1);
+        Assert.False(anim.GetBool("Attack1") || anim.GetBool("Attack2"));
 
         var second = Boss<BossRatSecond>(new Vector3(4, 4, 0), "Health", 1, "_timeBtwAttacks", 5, "_kogtiHor", Anchors(new Vector3(4, 4, 0)),
             "_claw", claw, "_deadRat", Host.Prefab("DeadRat"), "_waitAttack", true);

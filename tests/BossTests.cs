@@ -146,6 +146,7 @@ public class BossTests : EngineTest
     {
         var health = Hero(new Vector3(-4, 0, 0));
         var fire = Trigger("FireZone", new Vector3(4, 0, 0));
+        fire.SetActive(false); // the flame starts off, as in the scene
         Host.Add<Boss1FireZone>(fire, "_range", 3f, "_damage", 1);
         var rocket = Shot<HomingRocket>("Rocket", "_speed", 10f, "_damage", 1, "_timeForDestroy", 5f, "_explosion", Host.Prefab("Boom"));
         var boss = Boss<BossRocket>(new Vector3(4, 0, 0), "Health", 10, "_moveSpeed", 10f, "_fireZone", fire, "_attackNum", 2,

@@ -85,6 +85,7 @@ public class LevelTests : EngineTest
         Assert.InRange(view.transform.localPosition.magnitude, 0.5f, 1.01f);
         Host.RunFor(0.3f);
         Assert.Equal(Vector3.zero, view.transform.localPosition);
+        shake.StartShake(-1);
         shake.StartShake(1);
         shake.StartShake(2);
         Host.Run(1);
@@ -122,9 +123,9 @@ public class LevelTests : EngineTest
         Host.Run(1);
         Host.Add<Guide>(Make("Guide"), "KeyName", "GuideJump");
         Host.Run(1);
-        float y = player.transform.position.y;
-        Host.Run(10);
-        Assert.Equal(y, player.transform.position.y);
+        float x = player.transform.position.x, y = player.transform.position.y;
+        Host.Hold(KeyCode.D, 10);
+        Assert.Equal(new Vector2(x, y), (Vector2)player.transform.position);
         Assert.True(body.isKinematic);
 
         Host.Tap(KeyCode.F);

@@ -95,6 +95,19 @@ public class MenuTests : EngineTest
     }
 
     [Fact]
+    public void TheFirstMoveStartsFromTheItemTheMenuLightsFirst()
+    {
+        var items = Items(3);
+        Host.Set(Menu(items, Control.Vertical), "_firstSelectNum", 1);
+        Host.Run(1);
+        Assert.Equal(1, Lit(items));
+        Step(KeyCode.S);
+        Assert.Equal(2, Lit(items));
+        Step(KeyCode.W);
+        Assert.Equal(1, Lit(items));
+    }
+
+    [Fact]
     public void ComboGridMovesARowUpOrDownAndOneAlongAcrossRowEnds()
     {
         var items = Items(9);

@@ -101,6 +101,9 @@ public class PlayerWorldTests : EngineTest
         Assert.Equal(3, laser.positionCount);
         Assert.True(new Vector3(2.5f, 5, 0) == laser.GetPosition(1));
         Assert.Equal(3, crateHealth.HitPoints);
+        crate.transform.position = new Vector3(3, -5, 0);
+        Host.Run(1);
+        Assert.True(points[2].transform.position == laser.GetPosition(1));
 
         player.transform.position = new Vector3(6, 0, 0);
         Host.Run(2);

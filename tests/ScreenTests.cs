@@ -29,7 +29,7 @@ public class ScreenTests : EngineTest
         var video = Make("Video").AddComponent<VideoPlayer>();
         video.gameObject.AddComponent<VideoCameraFixer>();
         var ended = new int[1];
-        var slide = Slide(0.5f, 1f, ended);
+        var slide = Slide(0.5f, 2f, ended);
         var caption = Make("Caption").AddComponent<Text>();
         caption.gameObject.AddComponent<TypewriterEffect>();
         var count = caption.gameObject.AddComponent<BulletText>();
@@ -47,7 +47,7 @@ public class ScreenTests : EngineTest
 
         Host.RunFor(0.6f);
         Assert.True(slide.gameObject.activeSelf && slide.GetComponent<Image>().color.a >= 1f);
-        Host.RunFor(1.4f);
+        Host.RunFor(2.4f);
         Assert.Equal(1, ended[0]);
         Assert.False(slide.gameObject.activeSelf);
     }
