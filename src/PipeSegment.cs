@@ -8,7 +8,7 @@ using UnityEngine.EventSystems;
 public class PipeSegment : MonoBehaviour
 {
     [Header("Настройки")]
-    [Tooltip("Z angles at which the pipe is right; a straight pipe has two.")]
+    [Tooltip("Углы по Z, при которых труба стоит верно; у прямой трубы их два")]
     [SerializeField] private float[] _correctAngles = new float[1];
 
     void Update()

@@ -19,15 +19,17 @@ namespace MilkShake
         internal ShakeInstance(ShakePreset preset) => Preset = preset;
     }
 
-    /// <summary>Shakes its own object; moves made by other scripts during a shake are kept.</summary>
+    /// <summary>Shakes its own object about where it stood when the shake began.</summary>
     public class Shaker : MonoBehaviour
     {
         private readonly List<ShakeInstance> shakes = new List<ShakeInstance>();
         private bool shaken;
-        private Vector3 applied, unshaken, written;
+        private Vector3 rest;
 
         public ShakeInstance Shake(ShakePreset preset)
         {
+            if (!shaken) rest = transform.localPosition;
+            shaken = true;
             var shake = new ShakeInstance(preset);
             shakes.Add(shake);
             return shake;
@@ -35,7 +37,7 @@ namespace MilkShake
 
         private void LateUpdate()
         {
-            if (shakes.Count == 0 && !shaken) return;
+            if (!shaken) return;
             Vector3 offset = Vector3.zero;
             for (int i = shakes.Count - 1; i >= 0; i--)
             {
@@ -46,23 +48,15 @@ namespace MilkShake
                 offset += new Vector3(System.MathF.Cos(angle), System.MathF.Sin(angle), 0f) * size;
                 s.Elapsed += Time.deltaTime;
             }
-            Place(shakes.Count > 0, offset);
+            shaken = shakes.Count > 0;
+            transform.localPosition = rest + offset;
         }
 
         private void OnDisable()
         {
-            if (shaken) Place(false, Vector3.zero);
-        }
-
-        private void Place(bool shaking, Vector3 offset)
-        {
-            Vector3 now = transform.localPosition;
-            // Untouched since our last write: the exact stored position; else last frame's offset comes off.
-            if (!shaken || now.x != written.x || now.y != written.y || now.z != written.z) unshaken = now - applied;
-            shaken = shaking;
-            applied = offset;
-            written = unshaken + offset;
-            transform.localPosition = written;
+            if (shaken) transform.localPosition = rest;
+            shaken = false;
+            shakes.Clear();
         }
     }
 }

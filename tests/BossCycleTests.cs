@@ -38,7 +38,7 @@ public class BossCycleTests : EngineTest
     [Fact]
     public void RatFiresThreeHomingShotsThenClawsAndTheSecondRatJumpsTurnsClawsAndLeavesItsBody()
     {
-        var player = Hero(new Vector3(-4, 0, 0));
+        var player = Hero(new Vector3(-4, 0, 0), 10).GetComponent<Health>();
         var claw = Shot<EnemyBullet>("Claw");
         var rat = Boss<BossRat>(new Vector3(4, 0, 0), "Health", 10, "_timeBtwAttacks", 5, "_rvotaPos", Make("Mouth", new Vector3(3, 0, 0)).transform,
             "_kogtiHor", Anchors(new Vector3(4, 0, 0)), "_rvota", Shot<Rvota>("Rvota", "_speed", 10f, "_damage", 1, "_timeForDestroy", 5f),
@@ -71,7 +71,7 @@ public class BossCycleTests : EngineTest
     [Fact]
     public void ProfessorFiresThreePlasmasThenElectricityBulletsARunAndClawsBelowHalfHealth()
     {
-        var player = Hero(new Vector3(-4, 0, 0));
+        var player = Hero(new Vector3(-4, 0, 0), 10).GetComponent<Health>();
         var field = Make("Electricity", player.transform.position);
         field.SetActive(false);
         var arms = new Electricity[2];

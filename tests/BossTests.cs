@@ -58,15 +58,6 @@ public class BossTests : EngineTest
         Object.Destroy(shot);
     }
 
-    /// <summary>The hero with the camera and pause its scripts find.</summary>
-    internal static Health Hero(Vector3 position, int hitPoints = 10)
-    {
-        var player = Level.Player(position, hitPoints);
-        Level.Camera();
-        Level.Pause(player);
-        return player.GetComponent<Health>();
-    }
-
     /// <summary>Runs frames until done holds, ten seconds at most.</summary>
     internal static void Until(System.Func<bool> done)
     {
@@ -77,7 +68,7 @@ public class BossTests : EngineTest
     [Fact]
     public void EnteringTheArenaStartsTheFightAndTheBossIsHurtHealedKilledAndExplodes()
     {
-        Hero(Vector3.zero);
+        Hero(Vector3.zero, 10);
         var camera = Object.FindObjectOfType<PlayerCamera>();
         var tracks = Sounds(new GameObject("Music"), 100, 1, 2);
         tracks[0].Play();
@@ -144,7 +135,7 @@ public class BossTests : EngineTest
     [Fact]
     public void RocketBossFiresAHomingRocketThenRunsLeftAndRightAndShootsWhatItSeesDuringAWait()
     {
-        var health = Hero(new Vector3(-4, 0, 0));
+        var health = Hero(new Vector3(-4, 0, 0), 10).GetComponent<Health>();
         var fire = Trigger("FireZone", new Vector3(4, 0, 0));
         fire.SetActive(false); // the flame starts off, as in the scene
         Host.Add<Boss1FireZone>(fire, "_range", 3f, "_damage", 1);

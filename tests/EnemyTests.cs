@@ -4,16 +4,6 @@ using Xunit;
 
 public class EnemyTests : EngineTest
 {
-    /// <summary>The hero on its own layer (8), with the camera and pause its scripts find.</summary>
-    private static PlayerController Hero(float x)
-    {
-        Level.Camera();
-        var player = Level.Player(new Vector3(x, 0, 0));
-        Level.Pause(player);
-        player.gameObject.layer = 8;
-        return player;
-    }
-
     private static Transform Point(float x) => Make("Point", new Vector3(x, 0, 0)).transform;
 
     /// <summary>A trigger zone child of width w; its detector sees through layers 8 (player) and 6 (walls).</summary>
@@ -61,7 +51,7 @@ public class EnemyTests : EngineTest
     [Fact]
     public void RangedEnemyPatrolsThenWarnsWalksUpAndShootsThePlayerInItsFireZone()
     {
-        var player = Hero(30);
+        var player = Hero(new Vector3(30, 0, 0));
         var enemy = InScene(0, go => Ranged(go, Point(2), Point(-2)));
         var warning = Host.Get<GameObject>(enemy.GetComponent<EnemyWarningController>(), "_warning");
         Host.Run(25);
@@ -88,7 +78,7 @@ public class EnemyTests : EngineTest
     [Fact]
     public void DetectorAggroesOnlyOnAClearLineAndTheWarningClearsWhenThePlayerLeaves()
     {
-        var player = Hero(4);
+        var player = Hero(new Vector3(4, 0, 0));
         var enemy = InScene(0, go => Ranged(go));
         var warning = Host.Get<GameObject>(enemy.GetComponent<EnemyWarningController>(), "_warning");
         var wall = Make("Wall", new Vector3(2, 0, 0));
@@ -109,7 +99,7 @@ public class EnemyTests : EngineTest
     [Fact]
     public void MouseAndProfessorPatrolAndTurnTheProfessorCowersWhileAggroedPatrolMovementWaitsAtEachEnd()
     {
-        var player = Hero(30);
+        var player = Hero(new Vector3(30, 0, 0));
         var mouse = InScene(0, go =>
         {
             go.AddComponent<Animator>();
@@ -154,7 +144,7 @@ public class EnemyTests : EngineTest
     [Fact]
     public void SpawnerRespawnsItsEnemyAfterDeathAndBarrelSpawnerKeepsOneBarrelThatFireExplodes()
     {
-        var player = Hero(3);
+        var player = Hero(new Vector3(3, 0, 0));
         var prefab = Host.Prefab("Enemy");
         var ranged = Ranged(prefab);
         Host.Add<EnemyFromSpawner>(prefab, "_enemy", ranged);

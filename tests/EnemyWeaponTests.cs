@@ -4,14 +4,6 @@ using Xunit;
 
 public class EnemyWeaponTests : EngineTest
 {
-    private static PlayerController Hero(Vector3 position)
-    {
-        Level.Camera();
-        var player = Level.Player(position);
-        Level.Pause(player);
-        return player;
-    }
-
     /// <summary>A body the player can take over, tagged InfGo, its controller off until taken.</summary>
     private static InfectionGo Body(float x, bool infected = false)
     {

@@ -18,4 +18,14 @@ public abstract class EngineTest : IDisposable
         go.transform.position = position;
         return go;
     }
+
+    /// <summary>The hero on its own layer (8), with the camera and pause its scripts find.</summary>
+    protected static PlayerController Hero(Vector3 position = default, int hitPoints = 3, float minY = -100f)
+    {
+        Level.Camera(minY);
+        var player = Level.Player(position, hitPoints);
+        Level.Pause(player);
+        player.gameObject.layer = 8;
+        return player;
+    }
 }

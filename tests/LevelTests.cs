@@ -6,14 +6,6 @@ using Xunit;
 
 public class LevelTests : EngineTest
 {
-    static PlayerController Hero(Vector3 position = default, float minY = -100f)
-    {
-        Level.Camera(minY);
-        var player = Level.Player(position);
-        Level.Pause(player);
-        return player;
-    }
-
     static EnemyController Body(Vector3 position)
     {
         var body = Make("Body", position, "InfGo");
@@ -52,7 +44,7 @@ public class LevelTests : EngineTest
     [Fact]
     public void CameraFollowsEasesToTheBossArenaAndMainCameraShakes()
     {
-        var player = Hero(default, -2f);
+        var player = Hero(minY: -2f);
         var cam = Object.FindObjectOfType<PlayerCamera>();
         var view = Make("Main Camera", default, "MainCamera", cam.transform);
         view.AddComponent<Shaker>();

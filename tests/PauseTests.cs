@@ -6,9 +6,7 @@ public class PauseTests : EngineTest
     [Fact]
     public void EscapeFreezesAndHidesThePlayerThenGivesItBack()
     {
-        Level.Camera();
-        var player = Level.Player(Vector3.zero);
-        Level.Pause(player);
+        var player = Hero();
         var body = player.GetComponent<Rigidbody2D>();
         var box = player.GetComponent<BoxCollider2D>();
         Host.Run(2);

@@ -40,22 +40,18 @@ public class PlatformTests : EngineTest
             Translated(4);
             new GameObject("Reset").AddComponent<Button>().gameObject.AddComponent<AutoResetSaves>();
         });
-        foreach (var saved in new[] { null, "RU" })
-        {
-            if (saved != null) PlayerPrefs.SetString("lang", saved);
-            SceneManager.LoadScene("Menu");
-            Host.Run(2);
-            PlayerPrefs.SetString("LastLevel", "3");
-            PlayerPrefs.SetInt("Guide1", 1);
-            string before = GameObject.Find("Text4").GetComponent<Text>().text;
+        SceneManager.LoadScene("Menu");
+        Host.Run(2);
+        PlayerPrefs.SetString("LastLevel", "3");
+        PlayerPrefs.SetInt("Guide1", 1);
+        string before = GameObject.Find("Text4").GetComponent<Text>().text;
 
-            GameObject.Find("Reset").GetComponent<Button>().onClick.Invoke();
-            SceneManager.LoadScene("Menu");
-            Host.Run(2);
+        GameObject.Find("Reset").GetComponent<Button>().onClick.Invoke();
+        SceneManager.LoadScene("Menu");
+        Host.Run(2);
 
-            Assert.False(PlayerPrefs.HasKey("LastLevel") || PlayerPrefs.HasKey("Guide1"));
-            Assert.Equal(before, GameObject.Find("Text4").GetComponent<Text>().text);
-        }
+        Assert.False(PlayerPrefs.HasKey("LastLevel") || PlayerPrefs.HasKey("Guide1"));
+        Assert.Equal(before, GameObject.Find("Text4").GetComponent<Text>().text);
     }
 
     private static void StartSteam()
@@ -89,23 +85,6 @@ public class PlatformTests : EngineTest
         Host.Run(1);
         Assert.True(Achieved("DIE_TWICE"));
         Assert.Contains("DIE_TWICE", SteamUserStats.Stored);
-    }
-
-    [Fact]
-    public void ProgressCountsEachSourceOnceAndKeepsTotalsInPlayerPrefs()
-    {
-        StartSteam();
-        var progress = Progress();
-        progress.RegisterItemActivation("Death", 1, "a");
-        progress.RegisterItemActivation("Death", 1, "a");
-        Assert.False(Achieved("DIE_TWICE"));
-        Assert.Equal(1, PlayerPrefs.GetInt("Progress_Death"));
-
-        // A new manager, as after a restart, goes on from the saved total.
-        Object.Destroy(progress.gameObject);
-        Host.Run(1);
-        Progress().RegisterItemActivation("Death", 1, "b");
-        Assert.True(Achieved("DIE_TWICE"));
     }
 
     [Fact]

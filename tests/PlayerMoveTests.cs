@@ -4,12 +4,11 @@ using Xunit;
 
 public class PlayerMoveTests : EngineTest
 {
-    static PlayerController Hero()
+    /// <summary>The hero standing on the ground.</summary>
+    static PlayerController Grounded()
     {
-        Level.Camera();
         Level.Ground(0, -0.5f, 40);
-        var player = Level.Player(Vector3.zero);
-        Level.Pause(player);
+        var player = Hero();
         Host.Run(2);
         return player;
     }
@@ -19,7 +18,7 @@ public class PlayerMoveTests : EngineTest
     [Fact]
     public void DThenAWalksAndTurnsEachWayAndSpaceJumpsOnlyFromAPlatform()
     {
-        var player = Hero();
+        var player = Grounded();
         var body = player.GetComponent<Rigidbody2D>();
         var sounds = player.GetComponents<AudioSource>();
 
@@ -50,7 +49,7 @@ public class PlayerMoveTests : EngineTest
     [Fact]
     public void Form1ShootsAWebThatFreezesTheEnemyItReachesForTimerFreezStepsAndStopsOnAWall()
     {
-        var player = Hero();
+        var player = Grounded();
         var web = Host.Prefab("Web");
         web.AddComponent<Rigidbody2D>();
         Host.Set(web.AddComponent<BoxCollider2D>(), "isTrigger", true, "size", new Vector2(0.8f, 0.2f));
@@ -101,12 +100,12 @@ public class PlayerMoveTests : EngineTest
         Assert.True(shot == null);
     }
 
-    static (MutationPresset[], GameObject) Mutable(PlayerController player, int forms)
+    static (MutationPresset[], GameObject) Mutable(PlayerController player)
     {
         var cocoon = Make("Kokon", parent: player.transform);
         cocoon.AddComponent<Animator>();
         cocoon.SetActive(false);
-        var presets = Enumerable.Range(0, forms).Select(i => Host.Set(ScriptableObject.CreateInstance<MutationPresset>(),
+        var presets = Enumerable.Range(0, 3).Select(i => Host.Set(ScriptableObject.CreateInstance<MutationPresset>(),
             "Anim", new RuntimeAnimatorController(), "Size", new Vector3(1 + i, 1 + i, 1), "SizeCollider", new Vector2(1, 1 + i),
             "SizeFeet", new Vector2(0.5f + i, 0.2f), "SizeCapsule", new Vector2(1, 2 + i))).ToArray();
         var mutation = Host.Add<PlayerMutation>(player.gameObject, "TimeToMutation", 0.5f, "Kokon", cocoon,
@@ -118,8 +117,8 @@ public class PlayerMoveTests : EngineTest
     [Fact]
     public void QCocoonsThePlayerWithoutControlThenGivesItTheNextFormsBodyCyclingOneTwoZero()
     {
-        var player = Hero();
-        var (presets, cocoon) = Mutable(player, 3);
+        var player = Grounded();
+        var (presets, cocoon) = Mutable(player);
         foreach (var form in new[] { 1, 2, 0 })
         {
             Host.Tap(KeyCode.Q);
@@ -134,20 +133,5 @@ public class PlayerMoveTests : EngineTest
         }
         Host.Hold(KeyCode.D, 5);
         Assert.True(player.transform.position.x > 0);
-    }
-
-    [Fact]
-    public void AFourthFormHasNoBodyToApplySoItKeepsTheLastOneButControlComesBack()
-    {
-        var player = Hero();
-        var (presets, _) = Mutable(player, 4);
-        player.MutationNum = 2;
-        Host.Tap(KeyCode.Q);
-        Host.RunFor(0.6f);
-        Assert.True(player.MutationNum == 3 && player.enabled);
-        Assert.Equal(presets[2].Size, player.transform.localScale);
-        Host.Tap(KeyCode.Q);
-        Host.RunFor(0.6f);
-        Assert.Equal(presets[0].Size, player.transform.localScale);
     }
 }

@@ -4,14 +4,6 @@ using Xunit;
 
 public class PlayerWorldTests : EngineTest
 {
-    static PlayerController Hero()
-    {
-        Level.Camera();
-        var player = Level.Player(Vector3.zero);
-        Level.Pause(player);
-        return player;
-    }
-
     static GameObject Trigger(string name, Vector3 position)
     {
         var go = Make(name, position);

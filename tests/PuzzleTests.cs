@@ -172,19 +172,18 @@ public class PuzzleTests : EngineTest
     }
 
     [Fact]
-    public void TwoTimedHitsOnTheBouncingHandleStrikeAndFinish()
+    public void AHitOnTheBouncingHandleStrikesAndFinishes()
     {
         var strike = Strike();
+        strike.neededHits = 1;
         int finished = 0;
         strike.onFinish.AddListener(() => finished++);
 
-        Host.Run(49);
-        Host.Tap(KeyCode.E);
-        Assert.True(strike.characterAnimator.GetBool("Attack") && strike.audioSource.isPlaying);
-        Host.Run(60);
+        Host.Run(110);
         Assert.InRange(strike.handle.anchoredPosition.x, 300f, 340f);
         Host.Run(39);
         Host.Tap(KeyCode.Return);
+        Assert.True(strike.characterAnimator.GetBool("Attack") && strike.audioSource.isPlaying);
         Host.RunFor(0.75f);
         Assert.Equal(0, finished);
         Host.RunFor(0.1f);

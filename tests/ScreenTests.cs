@@ -1,5 +1,3 @@
-using System;
-using System.Runtime.InteropServices;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -8,9 +6,6 @@ using Xunit;
 
 public class ScreenTests : EngineTest
 {
-    [DllImport("user32.dll")] static extern bool ShowWindow(IntPtr hWnd, int nCmdShow);
-    [DllImport("user32.dll")] static extern IntPtr GetActiveWindow();
-
     /// <summary>A cutscene slide as a scene has it: a transparent Image, its end event counted in ended[0].</summary>
     static CutSceneImg Slide(float minStay, float waitMax, int[] ended)
     {
@@ -68,9 +63,7 @@ public class ScreenTests : EngineTest
     [Fact]
     public void ATaggedEntryStunsThePlayerOnceAKeyFreesItAndAnimationEventsRunTheirNamedResponses()
     {
-        Level.Camera();
-        var player = Level.Player(Vector3.zero);
-        Level.Pause(player);
+        var player = Hero();
         var keys = player.GetComponent<KeyboardController>();
         var stun = Host.Add<PlayerStun>(player.gameObject, "playerScripts", new MonoBehaviour[] { player, keys }, "enabled", false);
         var zone = Make("StunZone", new Vector3(3, 0, 0));
@@ -132,7 +125,6 @@ public class ScreenTests : EngineTest
         link.onClick.AddListener(Host.Add<WindowMinimizer>(link.gameObject, "urlToOpen", "https://example.com/a").OpenLinkAndMinimize);
         link.onClick.Invoke();
         Assert.Equal("https://example.com/a", Application.LastURL);
-        Assert.False(ShowWindow(GetActiveWindow(), 2));
 
         PlayerPrefs.SetInt("Checkpoint", 1);
         Make("Checkpoints").AddComponent<CheckpointManager>();

@@ -10,13 +10,12 @@ public class TakeoverTests : EngineTest
     PlayerCamera camera;
 
     // The hero on its own layer, which its sight (_seeLayers) leaves out, as in the game's scenes.
-    void Hero()
+    void SeeingHero()
     {
-        camera = Level.Camera();
         Level.Ground(0, -0.5f, 40);
-        player = Level.Player(Vector3.zero);
-        Level.Pause(player);
-        foreach (var name in new[] { "Player", "Foot", "Sensor" }) GameObject.Find(name).layer = 8;
+        player = Hero();
+        camera = Object.FindObjectOfType<PlayerCamera>();
+        foreach (var name in new[] { "Foot", "Sensor" }) GameObject.Find(name).layer = 8;
         var sensor = GameObject.Find("Sensor").GetComponent<PlayerInfection>();
         Host.Set(sensor, "_seeLayers", ~(1 << 8));
         prompt = Host.Get<GameObject>(sensor, "HelperGo");
@@ -64,7 +63,7 @@ public class TakeoverTests : EngineTest
     [Fact]
     public void EOnASeenBodyHandsItControlUntilEPutsThePlayerBackAboveIt()
     {
-        Hero();
+        SeeingHero();
         var body = Body(1.5f);
         var controller = body.GetComponent<EnemyController>();
         var rb = body.GetComponent<Rigidbody2D>();
@@ -107,7 +106,7 @@ public class TakeoverTests : EngineTest
     [Fact]
     public void AfterLeavingOneBodyTheHeroTakesOverASecondBodyOfTheLevel()
     {
-        Hero();
+        SeeingHero();
         var first = Body(1.5f);
         var second = Body(6f);
         TakeOver(first);
@@ -122,7 +121,7 @@ public class TakeoverTests : EngineTest
     [Fact]
     public void NoTakeoverWithoutASightLineOrInTheThirdForm()
     {
-        Hero();
+        SeeingHero();
         var ai = Body(1.5f).GetComponent<EnemyBasik>();
         var wall = Make("Wall", new Vector3(0.8f, 0, 0));
         wall.AddComponent<BoxCollider2D>().size = new Vector2(0.2f, 2);
@@ -143,7 +142,7 @@ public class TakeoverTests : EngineTest
     [Fact]
     public void AKillTriggerEndsTheTakeoverAtOnce()
     {
-        Hero();
+        SeeingHero();
         var body = Body(1.5f);
         var spikes = Make("Spikes", new Vector3(5, 0, 0));
         spikes.AddComponent<BoxCollider2D>().isTrigger = true;
@@ -158,7 +157,7 @@ public class TakeoverTests : EngineTest
     [Fact]
     public void ADeadBodyKeepsThePlayerUntilRespawnPutsTheBodyBackAtItsStartUnderItsAI()
     {
-        Hero();
+        SeeingHero();
         var body = Body(-1.5f);
         var health = Host.Add<Health>(body.gameObject, "HitPoints", 1);
         Host.Get<UnityEvent>(health, "_onDeadEvent").AddListener(body.Dead);
@@ -177,7 +176,7 @@ public class TakeoverTests : EngineTest
     [Fact]
     public void EOnAnItemEntersItWithoutSightAndEAgainLeavesItThroughOnEndInfection()
     {
-        Hero();
+        SeeingHero();
         var item = Make("Valve", new Vector3(1.5f, 0, 0), "InfGo");
         item.AddComponent<BoxCollider2D>();
         var anim = item.AddComponent<Animator>();

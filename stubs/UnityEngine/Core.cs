@@ -495,9 +495,7 @@ namespace UnityEngine
             {
                 case null: return null;
                 case Object o: return map.TryGetValue(o, out var n) ? n : o;
-                case Delegate d:
-                    return d.GetInvocationList().Select(x => x.Target is Object ot && map.TryGetValue(ot, out var nt)
-                        ? Delegate.CreateDelegate(x.GetType(), nt, x.Method) : x).Aggregate(Delegate.Combine);
+                case Delegate: return v;
                 case Array a:
                     var arr = Array.CreateInstance(a.GetType().GetElementType(), a.Length);
                     for (int i = 0; i < a.Length; i++) arr.SetValue(Remap(a.GetValue(i), map), i);
@@ -592,7 +590,6 @@ namespace UnityEngine.Events
     {
         private List<UnityAction> _listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) => _listeners.Add(call);
-        public void RemoveListener(UnityAction call) => _listeners.Remove(call);
         public void Invoke()
         {
             foreach (var l in _listeners.ToList())

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Text;
 
 namespace UnityEngine
 {
@@ -23,13 +22,13 @@ namespace UnityEngine
         public static void DeleteKey(string key) => values.Remove(key);
         public static void DeleteAll() => values.Clear();
 
-        // One line per key: "i<TAB>key<TAB>value" or "s<TAB>key<TAB>value", with \ tab and newlines escaped.
+        // One line per key: "i<TAB>key<TAB>value" or "s<TAB>key<TAB>value".
         public static void Save()
         {
             if (filePath == null) return;
             string dir = Path.GetDirectoryName(Path.GetFullPath(filePath));
             Directory.CreateDirectory(dir);
-            File.WriteAllLines(filePath, values.Select(p => (p.Value is int ? "i\t" : "s\t") + Esc(p.Key) + "\t" + Esc(p.Value.ToString())));
+            File.WriteAllLines(filePath, values.Select(p => (p.Value is int ? "i\t" : "s\t") + p.Key + "\t" + p.Value));
         }
 
         internal static void Load()
@@ -40,22 +39,9 @@ namespace UnityEngine
             {
                 string[] f = line.Split('\t');
                 if (f.Length != 3) continue;
-                if (f[0] == "i" && int.TryParse(f[2], out int i)) values[Unesc(f[1])] = i;
-                else if (f[0] == "s") values[Unesc(f[1])] = Unesc(f[2]);
+                if (f[0] == "i" && int.TryParse(f[2], out int i)) values[f[1]] = i;
+                else if (f[0] == "s") values[f[1]] = f[2];
             }
-        }
-
-        static string Esc(string s) => s.Replace("\\", "\\\\").Replace("\t", "\\t").Replace("\n", "\\n").Replace("\r", "\\r");
-        static string Unesc(string s)
-        {
-            var b = new StringBuilder();
-            for (int i = 0; i < s.Length; i++)
-            {
-                if (s[i] != '\\' || i + 1 == s.Length) { b.Append(s[i]); continue; }
-                char c = s[++i];
-                b.Append(c == 't' ? '\t' : c == 'n' ? '\n' : c == 'r' ? '\r' : c);
-            }
-            return b.ToString();
         }
 
         internal static void ResetState() { values.Clear(); filePath = null; }
