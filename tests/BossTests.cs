@@ -20,13 +20,6 @@ public class BossTests : EngineTest
         return boss;
     }
 
-    internal static GameObject Trigger(string name, Vector3 position, Transform parent = null, float size = 1f)
-    {
-        var go = Make(name, position, parent: parent);
-        Host.Set(go.AddComponent<BoxCollider2D>(), "isTrigger", true, "size", new Vector2(size, size));
-        return go;
-    }
-
     /// <summary>A projectile prefab: body, small trigger box, the script with its fields.</summary>
     internal static T Shot<T>(string name, params object[] fields) where T : Component
     {

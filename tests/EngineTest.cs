@@ -19,6 +19,14 @@ public abstract class EngineTest : IDisposable
         return go;
     }
 
+    /// <summary>A square trigger box of the given size.</summary>
+    protected static GameObject Trigger(string name, Vector3 position, Transform parent = null, float size = 1f)
+    {
+        var go = Make(name, position, parent: parent);
+        Host.Set(go.AddComponent<BoxCollider2D>(), "isTrigger", true, "size", new Vector2(size, size));
+        return go;
+    }
+
     /// <summary>The hero on its own layer (8), with the camera and pause its scripts find.</summary>
     protected static PlayerController Hero(Vector3 position = default, int hitPoints = 3, float minY = -100f)
     {

@@ -4,13 +4,6 @@ using Xunit;
 
 public class PlayerWorldTests : EngineTest
 {
-    static GameObject Trigger(string name, Vector3 position)
-    {
-        var go = Make(name, position);
-        go.AddComponent<BoxCollider2D>().isTrigger = true;
-        return go;
-    }
-
     [Fact]
     public void SlimeHoldsTheFirstFormByItsSlizFootUntilItLeaves()
     {
