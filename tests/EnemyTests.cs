@@ -148,6 +148,8 @@ public class EnemyTests : EngineTest
         var prefab = Host.Prefab("Enemy");
         var ranged = Ranged(prefab);
         Host.Add<EnemyFromSpawner>(prefab, "_enemy", ranged);
+        Host.Add<EnemyController>(prefab, "enabled", false);
+        Host.Get<UnityEvent>(Host.Add<Health>(prefab, "HitPoints", 1), "_onDeadEvent").AddListener(prefab.AddComponent<InfectionGo>().Dead);
         var spawner = Host.Add<EnemySpawner>(Make("Spawner"), "_enemy", prefab.GetComponent<EnemyFromSpawner>(),
             "_spawnPos", Point(0), "_spawnTimerMax", 50);
         Host.Get<UnityEvent>(spawner, "EndTimerEvents").AddListener(spawner.SpawnEnemy);
@@ -155,7 +157,8 @@ public class EnemyTests : EngineTest
         Host.Run(60);
         var first = Object.FindObjectOfType<EnemyRange>();
         Assert.True(first.Agred);
-        first.enabled = false;
+        first.GetComponent<Health>().ApplyDamage(1);
+        Assert.True(!first.enabled && first.GetComponent<Animator>().GetInteger("Dead") != 0);
         Host.Run(45);
         Assert.Single(Object.FindObjectsOfType<EnemyFromSpawner>());
         Host.Run(10);

@@ -495,7 +495,9 @@ namespace UnityEngine
             {
                 case null: return null;
                 case Object o: return map.TryGetValue(o, out var n) ? n : o;
-                case Delegate: return v;
+                case Delegate d:
+                    return d.GetInvocationList().Select(x => x.Target is Object ot && map.TryGetValue(ot, out var nt)
+                        ? Delegate.CreateDelegate(x.GetType(), nt, x.Method) : x).Aggregate(Delegate.Combine);
                 case Array a:
                     var arr = Array.CreateInstance(a.GetType().GetElementType(), a.Length);
                     for (int i = 0; i < a.Length; i++) arr.SetValue(Remap(a.GetValue(i), map), i);
