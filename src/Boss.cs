@@ -63,9 +63,8 @@ public class Boss : MonoBehaviour
         }
 
 
-        // Nothing stops this block from running again, so OnDeadEvent fires on every call made
-        // once Health is at or below zero.
-        if(Health <= 0)
+        // OnDeadEvent fires once, on the change that brings Health to zero or below.
+        if(Health <= 0 && Alive)
         {
             OnDeadEvent.Invoke();
             Alive = false;

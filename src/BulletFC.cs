@@ -12,7 +12,7 @@ public class BulletFC : Bullet
     private void OnTriggerEnter2D(Collider2D collision)
     {
         // Ignores trigger colliders, so only solid bodies stop the bullet.
-        if (collision.gameObject.GetComponent<Collider2D>().isTrigger == false)
+        if (collision.isTrigger == false)
         {
             if (collision.gameObject.GetComponent<Health>())
             {
@@ -20,7 +20,7 @@ public class BulletFC : Bullet
                 _onDeadEvents.Invoke();
             }
             // The enemy turns on Shooter. A target with both Health and EnemyBasik invokes
-            // _onDeadEvents twice.
+            // _onDeadEvents once.
             if (collision.gameObject.GetComponent<EnemyBasik>())
             {
                 var enemy = collision.gameObject.GetComponent<EnemyBasik>();
@@ -28,7 +28,7 @@ public class BulletFC : Bullet
                 enemy.StartAgred();
                 enemy.Wait = false;
 
-                _onDeadEvents.Invoke();
+                if (!collision.gameObject.GetComponent<Health>()) _onDeadEvents.Invoke();
             }
 
             // Destroyed on any solid hit regardless of DeathType.

@@ -30,13 +30,13 @@ public class ElectricityMain : MonoBehaviour
     }
 
     /// <summary>
-    /// _state is not changed here, so while AlphaMinus lasts, _onEndAttack fires and rotation
-    /// resets every frame.
+    /// Once faded out, _onEndAttack fires once and the cycle goes back to Idle.
     /// </summary>
     private void AlphaMinus()
     {
         if(_generalAlpha <= 0)
         {
+            _state = State.Idle;
             _onEndAttack.Invoke();
             transform.rotation = Quaternion.Euler(0,0,0);
         }

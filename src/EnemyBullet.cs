@@ -16,7 +16,7 @@ public class EnemyBullet : Bullet
             OnHitEnemy(collision.gameObject.GetComponent<Health>());
         }
         // InfGo objects take damage only while infected. Other hits leave the bullet flying.
-        if (collision.tag == "InfGo" && collision.gameObject.GetComponent<InfectionGo>()._isInfected == true)
+        if (collision.tag == "InfGo" && collision.gameObject.GetComponent<InfectionGo>() && collision.gameObject.GetComponent<InfectionGo>()._isInfected == true)
         {
             OnHitEnemy(collision.gameObject.GetComponent<Health>());
         }

@@ -78,7 +78,7 @@ public class EnemyDetector : MonoBehaviour
         if (TargetGo.gameObject.tag == "Player" && TargetGo.gameObject.active == true && TargetGo != null) //Если таргет - игрок, и мы можем его найти
         {
             RaycastHit2D hit = Physics2D.Linecast(RayPos.transform.position, TargetGo.transform.position, SeeLayers); //лучик
-            if (hit.collider.gameObject == TargetGo.gameObject)
+            if (hit.collider != null && hit.collider.gameObject == TargetGo.gameObject)
             {
                 return true;
             }
@@ -88,7 +88,7 @@ public class EnemyDetector : MonoBehaviour
         else //Если таргет - враг
         {
             RaycastHit2D hit = Physics2D.Linecast(RayPos.transform.position, TargetGo.transform.position, SeeLayersEnemy); //лучик
-            if (hit.collider.gameObject == TargetGo.gameObject)
+            if (hit.collider != null && hit.collider.gameObject == TargetGo.gameObject)
             {
                 return true;
             }

@@ -39,9 +39,8 @@ public class EnemySpawner : MonoBehaviour
             return;
         }
 
-        // Reads _enemyGo while _wasSpawn is true, so a spawner starting with that flag set needs
-        // an assigned instance.
-        if(_wasSpawn && _enemyGo.IsDead) //Если у нас стоит, что враг был заспавнен, а сам враг мёрт - чистим его данные и говорим, что ничего не заспаунено
+        // A spawner starting with _wasSpawn set and no instance counts as having nothing alive.
+        if(_wasSpawn && (_enemyGo == null || _enemyGo.IsDead)) //Если у нас стоит, что враг был заспавнен, а сам враг мёрт - чистим его данные и говорим, что ничего не заспаунено
         {
             _enemyGo = null;
             _wasSpawn = false;

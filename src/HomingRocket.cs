@@ -68,7 +68,7 @@ public class HomingRocket : MonoBehaviour
             GameObject[] fcGos = GameObject.FindGameObjectsWithTag("InfGo");
             for(int i = 0; i < fcGos.Length; i++)
             {
-                if (fcGos[i].GetComponent<InfectionGo>().TargetForMissle)
+                if (fcGos[i].GetComponent<InfectionGo>() && fcGos[i].GetComponent<InfectionGo>().TargetForMissle)
                 {
                     _target = fcGos[i];
                 }
@@ -100,7 +100,7 @@ public class HomingRocket : MonoBehaviour
         if (collision.gameObject.tag == "InfGo")
         {
             // InfGo objects not marked as targets are passed through without damage.
-            if (!collision.gameObject.GetComponent<InfectionGo>().TargetForMissle)
+            if (!collision.gameObject.GetComponent<InfectionGo>() || !collision.gameObject.GetComponent<InfectionGo>().TargetForMissle)
             {
                 return;
             }

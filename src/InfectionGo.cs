@@ -183,6 +183,7 @@ public class InfectionGo : MonoBehaviour
         transform.position = StartPos.transform.position;
 
         _isInfected = false;
+        TargetForMissle = false;
         life = true;
     }
     void CanvasSetActive(bool active)//отключение и включение нужного нам канваса

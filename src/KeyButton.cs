@@ -156,8 +156,9 @@ public class KeyButton : MonoBehaviour
         if (collision.CompareTag("Player") || collision.CompareTag(NpcTag))
         {
             // Stored even for a body with no player inside, so Update keeps hiding the hint for
-            // it.
-            currentCollider = collision;
+            // it, unless a target already stays in range.
+            if (!stay || collision.CompareTag("Player"))
+                currentCollider = collision;
 
             if (collision.CompareTag(NpcTag))
             {

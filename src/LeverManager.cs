@@ -49,10 +49,11 @@ public class LeverManager : MonoBehaviour
 
     /// <summary>
     /// Advances the step on the expected ID and resets everything on any other ID. correctOrder
-    /// must not be empty, and pressing after Win is not guarded here.
+    /// must not be empty, and presses after Win are ignored.
     /// </summary>
     public void OnLeverPressed(int id)
     {
+        if (!enabled) return;
         if (correctOrder[currentStep] == id)
         {
             currentStep++;

@@ -36,7 +36,7 @@ public class LifeCreature : MonoBehaviour
     {
         // rotation.y is a quaternion component; facing 0 gives 0 and -180 gives a nonzero value,
         // so it tells the two facings apart.
-        if (transform.rotation.y > 0)
+        if (transform.rotation.y != 0)
             transform.rotation = Quaternion.Euler(0, 0, 0);
         else
             transform.rotation = Quaternion.Euler(0, -180, 0);

@@ -166,11 +166,13 @@ public class MenuController : MonoBehaviour
 
     private void ChangeButtonNum()
     {
-        // An empty first slot means no linked controllers; any later null slot is still used.
+        // An empty first slot means no linked controllers; any later null slot is skipped.
         if (_otherControllers[0] == null)
             return;
         for (int i = 0; i < _otherControllers.Length; i++)
         {
+            if (_otherControllers[i] == null)
+                continue;
             _otherControllers[i]._buttonNum = _buttonNum;
             _otherControllers[i].SelectButton(_otherControllers[i]._buttonNum);
         }

@@ -19,7 +19,7 @@ public class Pautina : MonoBehaviour
     private void OnTriggerEnter2D(Collider2D collision)
     {
         // Solid colliders stop the web except layer 9 and the object named Player.
-        if (!collision.GetComponent<Collider2D>().isTrigger)
+        if (!collision.isTrigger)
         {
             if (collision.gameObject.layer == 9)
                 return;

@@ -79,7 +79,7 @@ public class Plasma : MonoBehaviour
             // the previous target is kept.
             for (int i = 0; i < go.Length; i++)
             {
-                if (go[i].GetComponent<InfectionGo>().TargetForMissle)
+                if (go[i].GetComponent<InfectionGo>() && go[i].GetComponent<InfectionGo>().TargetForMissle)
                 {
                     _target = go[i];
                 }

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Follow camera. In Player mode it snaps to the target's x and eases toward its y. In Boss mode it
-/// eases in all axes. Cutscene mode leaves it still.
+/// eases in x and y. Cutscene mode leaves it still.
 /// </summary>
 public class PlayerCamera : MonoBehaviour
 {
@@ -63,7 +63,7 @@ public class PlayerCamera : MonoBehaviour
 
         if (transform.position.y >= MinY)
         {
-            transform.position = Vector3.MoveTowards(transform.position, targetVector, Time.deltaTime * Speed);
+            transform.position = Vector3.MoveTowards(transform.position, new Vector3(targetVector.x, targetVector.y, targetVector.z - 10), Time.deltaTime * Speed);
         }
 
         // Clamps the view so it never drops below MinY. A target below MinY pins the camera there.
@@ -75,8 +75,9 @@ public class PlayerCamera : MonoBehaviour
 
     private void BossMoving()
     {
-        // Movement stops within 0.01 units of the target, or once the camera is below MinY.
+        // Movement stops within 0.01 units of the target, or once the camera is below MinY. The
+        // camera keeps its own z.
         if(Vector2.Distance(transform.position, targetVector) > 0.01f && transform.position.y >= MinY)
-            transform.position = Vector3.MoveTowards(transform.position, targetVector, Time.deltaTime * Speed);
+            transform.position = Vector3.MoveTowards(transform.position, new Vector3(targetVector.x, targetVector.y, transform.position.z), Time.deltaTime * Speed);
     }
 }

@@ -13,7 +13,7 @@ public class PlayerClaw : MonoBehaviour
             collision.gameObject.GetComponent<DestroyingGo>().DestroyGo();
         }
 
-        if (collision.tag == "InfGo")
+        if (collision.tag == "InfGo" && collision.gameObject.GetComponent<InfectionGo>())
         {
             collision.gameObject.GetComponent<InfectionGo>().DieFromOther();
         }
@@ -30,7 +30,7 @@ public class PlayerClaw : MonoBehaviour
             collision.gameObject.GetComponent<DestroyingGo>().DestroyGo();
         }
 
-        if (collision.tag == "InfGo")
+        if (collision.tag == "InfGo" && collision.gameObject.GetComponent<InfectionGo>())
         {
             collision.gameObject.GetComponent<InfectionGo>().DieFromOther();
         }

@@ -151,6 +151,7 @@ public class PlayerInfection : MonoBehaviour
         if (InfGo != null)
         {
             var info = Physics2D.Linecast(transform.position, InfGo.transform.position, _seeLayers);
+            if (info.collider == null) return false;
             print(info.collider.tag);
 
             if (info.collider.tag == "InfGo")
@@ -165,6 +166,7 @@ public class PlayerInfection : MonoBehaviour
         else if (InfItem != null)
         {
             var info = Physics2D.Linecast(transform.position, InfItem.transform.position, _seeLayers);
+            if (info.collider == null) return false;
             print(info.collider.tag);
 
             if (info.collider.tag == "InfGo")

@@ -77,7 +77,7 @@ public class Rvota : MonoBehaviour
             var go = GameObject.FindGameObjectsWithTag("InfGo");
             for(int i = 0; i < go.Length; i++)
             {
-                if(go[i].GetComponent<InfectionGo>().TargetForMissle)
+                if(go[i].GetComponent<InfectionGo>() && go[i].GetComponent<InfectionGo>().TargetForMissle)
                 {
                     _target = go[i];
                 }

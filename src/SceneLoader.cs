@@ -25,9 +25,9 @@ public class SceneLoader : MonoBehaviour
                 var lastLevelNum = PlayerPrefs.GetInt("LastLevelNum");
 
                 // The level number is the build index plus one. For example, leaving build index 2
-                // stores 3, but only when higher than the stored value and _needSave is off.
+                // stores 3, but only when higher than the stored value and _needSave is on.
                 var currentLevelNum = SceneManager.GetActiveScene().buildIndex + 1;
-                if (!_needSave && currentLevelNum > lastLevelNum)
+                if (_needSave && currentLevelNum > lastLevelNum)
                     PlayerPrefs.SetInt("LastLevelNum", currentLevelNum);
             }
             SceneManager.LoadScene(LoadedLevelName);

@@ -22,9 +22,9 @@ public class resolution_slider : MonoBehaviour
     {
         sl = GetComponent<Slider>();
         resol = Screen.resolutions;
-        // Distinct drops repeated entries, so the slider has one step for each different
-        // resolution.
-        res = resol.Distinct().ToArray();
+        // Repeated sizes are dropped whatever their refresh rate, so the slider has one step for
+        // each different resolution.
+        res = resol.GroupBy(r => (r.width, r.height)).Select(g => g.First()).ToArray();
         resStr = new string[res.Length];
         
         for(int i = 0; i < res.Length; i++)

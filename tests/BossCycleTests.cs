@@ -27,6 +27,16 @@ public class BossCycleTests : EngineTest
         }
     }
 
+    /// <summary>A homing shot sent while the hero is away and an item shares the InfGo tag flies on.</summary>
+    static void ShotWithTheHeroAway<T>(Boss boss, string shot, Health player) where T : Component
+    {
+        Make("Valve", default, "InfGo");
+        player.gameObject.SetActive(false);
+        boss.SendMessage(shot);
+        Host.Run(2);
+        Assert.True(Object.FindObjectOfType<T>().GetComponent<Rigidbody2D>().linearVelocity.x < 0);
+    }
+
     /// <summary>Five claw volleys of two, the sixth call ends the attack.</summary>
     static void ClawVolleys(Boss boss)
     {
@@ -66,6 +76,7 @@ public class BossCycleTests : EngineTest
         Until(() => anim.GetCurrentAnimatorStateInfo(0).IsName("Attack2-2"));
         Hit(second, 1);
         Assert.NotNull(GameObject.Find("DeadRat(Clone)"));
+        ShotWithTheHeroAway<Rvota>(rat, "RvotaShot", player);
     }
 
     [Fact]
@@ -91,7 +102,8 @@ public class BossCycleTests : EngineTest
             "_AS", Sounds(new GameObject("Voice"), 1, 1, 1));
         var end = Host.Get<UnityEvent>(electricity, "_onEndAttack");
         end.AddListener(prof.OnElectricityEnd);
-        end.AddListener(() => field.SetActive(false));
+        int ends = 0;
+        end.AddListener(() => ends++);
         var anim = prof.GetComponent<Animator>();
         Arena(Vector3.zero, 0.1f, prof.StartFight);
 
@@ -102,7 +114,10 @@ public class BossCycleTests : EngineTest
         Assert.True(arms[0].Sprite.color.a < 1 && !arms[0].Collider.enabled);
         Until(() => arms[0].Collider.enabled);
         Assert.True(arms[1].Sprite.color.a >= 1);
-        Until(() => !field.activeSelf);
+        Until(() => ends > 0);
+        Host.Run(2);
+        Assert.Equal(1, ends);
+        field.SetActive(false);
         Assert.Equal(0f, arms[0].Sprite.color.a, 3);
         Assert.True(player.HitPoints < 7);
 
@@ -115,5 +130,6 @@ public class BossCycleTests : EngineTest
         Assert.True(prof.transform.position.x <= -2 && prof.transform.localScale.x < 0);
         Until(() => anim.GetBool("Attack2"));
         ClawVolleys(prof);
+        ShotWithTheHeroAway<Plasma>(prof, "PlasmaShot", player);
     }
 }

@@ -78,6 +78,8 @@ public class BossTests : EngineTest
         Host.Get<UnityEvent>(explosion, "_onEndEvents").AddListener(music.StartDecreaseBoss);
         var bar = new GameObject("BossBar").AddComponent<Slider>();
         Host.Add<BossHealthBar>(bar.gameObject, "_boss", boss, "_ValueChangeSpeed", 0.5f);
+        int deaths = 0;
+        boss.OnDeadEvent.AddListener(() => deaths++);
         var conf = Arena(new Vector3(6, 2, 0), 0.5f, music.StartIncreaseBoss);
         Host.Get<UnityEvent>(conf, "PreStartFight").AddListener(music.StartDecreaseDefault);
 
@@ -106,6 +108,8 @@ public class BossTests : EngineTest
         Host.RunFor(1f);
         Hit(boss, 2);
         Assert.False(boss.Alive);
+        Hit(boss, 1, false);
+        Assert.Equal(1, deaths);
         Host.RunFor(1.5f);
         Assert.Equal(3, Engine.SceneObjects.Count(go => go.name == "Explosion(Clone)"));
         Assert.Equal(0f, tracks[1].volume + tracks[2].volume);

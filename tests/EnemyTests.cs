@@ -94,6 +94,10 @@ public class EnemyTests : EngineTest
         player.transform.position = new Vector3(20, 0, 0);
         Host.Run(3);
         Assert.False(enemy.Agred || enemy.ShotDistance || warning.activeSelf);
+        player.gameObject.layer = 0;
+        player.transform.position = new Vector3(4, 0, 0);
+        Host.Run(3);
+        Assert.False(enemy.Agred);
     }
 
     [Fact]
@@ -165,6 +169,12 @@ public class EnemyTests : EngineTest
         var spawned = Assert.Single(Object.FindObjectsOfType<EnemyRange>(), e => e.enabled);
         Host.Run(5);
         Assert.True(spawned != first && spawned.Agred);
+        // A spawner on from the start, with no enemy of its own yet, spawns when its timer ends.
+        var onStart = Host.Add<EnemySpawner>(Make("Spawner"), "_enemy", prefab.GetComponent<EnemyFromSpawner>(),
+            "_spawnPos", Point(-8), "_spawnTimerMax", 5, "_spawnOnStart", true);
+        Host.Get<UnityEvent>(onStart, "EndTimerEvents").AddListener(onStart.SpawnEnemy);
+        Host.Run(7);
+        Assert.Contains(Object.FindObjectsOfType<EnemyFromSpawner>(), e => e.transform.position.x == -8);
 
         var blast = Host.Prefab("Blast");
         var barrelPrefab = Host.Prefab("Barrel");

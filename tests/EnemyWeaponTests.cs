@@ -39,6 +39,7 @@ public class EnemyWeaponTests : EngineTest
         var player = Hero(Vector3.zero);
         var passed = Body(5);
         var infected = Body(10, true);
+        Make("Valve", new Vector3(7, 0, 0), "InfGo").AddComponent<BoxCollider2D>();
         var atBodies = Shot(3);
         var atPlayer = Shot(-3);
         Host.Run(40);
@@ -110,6 +111,7 @@ public class EnemyWeaponTests : EngineTest
         claw.SetActive(false);
         Host.Set(claw.AddComponent<BoxCollider2D>(), "isTrigger", true, "size", new Vector2(3f, 1f));
         claw.AddComponent<PlayerClaw>();
+        Make("Valve", new Vector3(1, 0, 0), "InfGo").AddComponent<BoxCollider2D>();
         Host.Run(2);
 
         claw.SetActive(true);

@@ -71,6 +71,7 @@ public class LevelTests : EngineTest
         cam.ChangeTarget(player.transform);
         Host.RunFor(3);
         Assert.True(Vector2.Distance(arena.transform.position, cam.transform.position) <= 0.01f);
+        Assert.Equal(-10, cam.transform.position.z, 0.01f);
 
         shake.StartShake(0);
         Host.Run(1);

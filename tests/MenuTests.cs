@@ -126,7 +126,7 @@ public class MenuTests : EngineTest
         var dark = Make("Dark");
         dark.SetActive(false);
         dark.AddComponent<Animator>();
-        Host.Add<SceneLoader>(dark, "LoadedLevelName", next);
+        Host.Add<SceneLoader>(dark, "LoadedLevelName", next, "_needSave", true);
         return dark;
     }
 
@@ -187,7 +187,7 @@ public class MenuTests : EngineTest
         foreach (var name in new[] { "MainMenu", "1", "2", "3" })
             Host.Scene(name, () =>
             {
-                loader = Host.Add<SceneLoader>(Make("Dark"), "LoadedLevelName", "2");
+                loader = Host.Add<SceneLoader>(Make("Dark"), "LoadedLevelName", "2", "_needSave", true);
                 buttons = Make("Buttons").AddComponent<MenuButton>();
             });
         SceneManager.LoadScene(0);

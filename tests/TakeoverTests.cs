@@ -178,6 +178,7 @@ public class TakeoverTests : EngineTest
     {
         SeeingHero();
         var item = Make("Valve", new Vector3(1.5f, 0, 0), "InfGo");
+        item.layer = 8; // off the sensor's sight layers, so the line to it meets nothing
         item.AddComponent<BoxCollider2D>();
         var anim = item.AddComponent<Animator>();
         var end = Host.Get<UnityEvent>(item.AddComponent<InfectionItem>(), "OnEndInfection");
