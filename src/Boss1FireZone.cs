@@ -6,7 +6,7 @@ public class Boss1FireZone : MonoBehaviour
     [SerializeField] private int _damage;
     [SerializeField] private GameObject _playerGo;
     private Health _playerHealth;
-    private Barrel _barell;
+    private Barrel _barrel;
 
     /// <summary>
     /// This assumes an object named "Player" with a Health component exists, or the lookups below
@@ -30,19 +30,19 @@ public class Boss1FireZone : MonoBehaviour
             }
         }
 
-        _barell = FindObjectOfType<Barrel>();
-        if (_barell == null)
+        _barrel = FindObjectOfType<Barrel>();
+        if (_barrel == null)
         {
             return;
         }
         
 
         // A barrel within range is destroyed and the zone switches itself off.
-        if (Vector2.Distance(transform.position, _barell.gameObject.transform.position) > _range)
+        if (Vector2.Distance(transform.position, _barrel.gameObject.transform.position) > _range)
         {
             return;
         }
-        _barell.Dead();
+        _barrel.Dead();
         this.gameObject.SetActive(false);
     }
     private void OnTriggerStay2D(Collider2D collision)

@@ -34,7 +34,7 @@ public class Health : MonoBehaviour
         if (HitPoints > 0)
         {
             _onDamageEvent.Invoke();
-            ChangeColorDamge();
+            ChangeColorDamage();
             Invoke("ChangeColorDefault", _coloredTime);
         }
         else
@@ -119,7 +119,7 @@ public class Health : MonoBehaviour
     {
         _damageTrigger = false;
     }
-    private void ChangeColorDamge()
+    private void ChangeColorDamage()
     {
         if (_spriteRenderer != null)
         {

@@ -14,7 +14,7 @@ public class MovingPlatform : MonoBehaviour
 
     int NumPatrolPos;
 
-    [HideInInspector] Transform PosForMovimg;
+    [HideInInspector] Transform PosForMoving;
 
 
     /// <summary>
@@ -22,7 +22,7 @@ public class MovingPlatform : MonoBehaviour
     /// </summary>
     public void StartMove(Transform movingPos)
     {
-        PosForMovimg = movingPos;
+        PosForMoving = movingPos;
         _platformState = States.moveTo;
     }
     public void StartPatrol()
@@ -45,7 +45,7 @@ public class MovingPlatform : MonoBehaviour
                 Patrol();
                 break;
             case States.moveTo:
-                MoveTo(PosForMovimg);
+                MoveTo(PosForMoving);
                 break;
             case States.stay:
                 break;

@@ -11,9 +11,9 @@ public class RestrictedArea : MonoBehaviour
         // throw here.
         if(collision.tag == "InfGo")
         {
-            var go = collision.gameObject.GetComponent<EnemyController>();
-            go.CanDead = false;
-            go.StopTimer = true;
+            var enemy = collision.gameObject.GetComponent<EnemyController>();
+            enemy.CanDead = false;
+            enemy.StopTimer = true;
         }
     }
     /// <summary>
@@ -24,18 +24,18 @@ public class RestrictedArea : MonoBehaviour
     {
         if (collision.tag == "InfGo")
         {
-            var go = collision.gameObject.GetComponent<EnemyController>();
-            go.CanDead = true;
-            go.StopTimer = false;
+            var enemy = collision.gameObject.GetComponent<EnemyController>();
+            enemy.CanDead = true;
+            enemy.StopTimer = false;
         }
     }
     private void OnTriggerStay2D(Collider2D collision)
     {
         if(collision.tag == "InfGo" && collision.gameObject.GetComponent<EnemyController>().CanDead == true)
         {
-            var go = collision.gameObject.GetComponent<EnemyController>();
-            go.CanDead = false;
-            go.StopTimer = true;
+            var enemy = collision.gameObject.GetComponent<EnemyController>();
+            enemy.CanDead = false;
+            enemy.StopTimer = true;
         }
     }
 }

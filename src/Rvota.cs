@@ -59,8 +59,8 @@ public class Rvota : MonoBehaviour
 
         // 57.29578 converts radians to degrees. For example, a target directly left gives
         // atan2(0,-1) = 3.1416 rad, which is 180 degrees.
-        var target = Mathf.Atan2(vectorToTarget.y, vectorToTarget.x) * 57.29578f;
-        transform.rotation = Quaternion.Euler(0, 0, target);
+        var rotZ = Mathf.Atan2(vectorToTarget.y, vectorToTarget.x) * 57.29578f;
+        transform.rotation = Quaternion.Euler(0, 0, rotZ);
     }
     private void SearchTarget()
     {

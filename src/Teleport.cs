@@ -18,7 +18,7 @@ public class Teleport : MonoBehaviour
 
     private GameObject _playerGo;
 
-    private GameObject cum;
+    private GameObject _camGo;
 
     private PlayerCamera _camScr;
 
@@ -46,8 +46,8 @@ public class Teleport : MonoBehaviour
     void Start()
     {
         _playerGo = GameObject.Find("Player");
-        cum = GameObject.Find("CameraPlayer");
-        _camScr = cum.GetComponent<PlayerCamera>();
+        _camGo = GameObject.Find("CameraPlayer");
+        _camScr = _camGo.GetComponent<PlayerCamera>();
     }
 
     // Update is called once per frame

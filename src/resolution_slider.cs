@@ -8,7 +8,7 @@ using UnityEngine.SceneManagement;
 /// </summary>
 public class resolution_slider : MonoBehaviour
 {
-    bool v = true;
+    bool vSyncOn = true;
     public Toggle tg;
     public GameObject go;
     Slider sl;
@@ -64,8 +64,8 @@ public class resolution_slider : MonoBehaviour
     void Update()
     {
         tht.text = resStr[(int)sl.value];
-        // Vsync is written every frame from v, so any other change to vSyncCount is overwritten.
-        if(v == false)
+        // Vsync is written every frame from vSyncOn, so other changes to vSyncCount are lost.
+        if(vSyncOn == false)
         {
             QualitySettings.vSyncCount = 0;
         }
@@ -82,13 +82,13 @@ public class resolution_slider : MonoBehaviour
     }
     public void vSync()
     {
-        if(v == false)
+        if(vSyncOn == false)
         {
-            v = true;
+            vSyncOn = true;
         }
         else 
         { 
-            v = false;
+            vSyncOn = false;
         }
     }
     public void fullScr(bool fullScreen)
