@@ -30,16 +30,16 @@ public class BossMusicController : MonoBehaviour
 
     public void StartDecreaseDefault()
     {
-        _musicState = BossMusicController.States.DecreaseDefault;
+        _musicState = States.DecreaseDefault;
     }
 
     public void StartIncreaseBoss()
     {
-        _musicState = BossMusicController.States.IncreaseBoss;
+        _musicState = States.IncreaseBoss;
     }
     public void StartDecreaseBoss()
     {
-        _musicState = BossMusicController.States.DecreaseBoss;
+        _musicState = States.DecreaseBoss;
     }
 
 

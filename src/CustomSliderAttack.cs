@@ -132,7 +132,7 @@ public class CustomSliderAttack : MonoBehaviour
     /// <summary>
     /// The 0.8 s wait gives the last attack animation time to play before onFinish fires.
     /// </summary>
-    System.Collections.IEnumerator FinalSequence()
+    IEnumerator FinalSequence()
     {
         // Ждем 0.8 секунды, чтобы последняя анимация успела проиграться
         yield return new WaitForSeconds(0.8f);

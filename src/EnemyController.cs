@@ -42,7 +42,7 @@ public class EnemyController : MonoBehaviour {
     
     public void Shot()
     {
-        GameObject Fireball = (GameObject)Instantiate(Bullet, FirePos.transform.position, transform.rotation);
+        GameObject Fireball = Instantiate(Bullet, FirePos.transform.position, transform.rotation);
         Fireball.GetComponent<BulletFC>().Shooter = gameObject;
     }
     public void Respawn()

@@ -27,8 +27,7 @@ public class EnemySpawner : MonoBehaviour
 
     public void SpawnEnemy() //Спавн врага 
     {
-        EnemyFromSpawner enemy = Instantiate(_enemy, _spawnPos.transform.position, Quaternion.identity);
-        _enemyGo = enemy;
+        _enemyGo = Instantiate(_enemy, _spawnPos.transform.position, Quaternion.identity);
         _wasSpawn = true;
     }
     

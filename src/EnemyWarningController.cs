@@ -13,8 +13,7 @@ public class EnemyWarningController : MonoBehaviour
         if(_enemy.enabled == true) //Если у врага включены скрипты, проверяем нужно ли его предупреждать
         {
             _enemy.SetWarningActive();
-            bool isWarn = _enemy.WarningActive;
-            _warning.gameObject.SetActive(isWarn);
+            _warning.gameObject.SetActive(_enemy.WarningActive);
         }
         else //Выключаем предупреждение, если скрипты у врага отключены
         {

@@ -30,9 +30,9 @@ public class FreezGo : MonoBehaviour
         private void Start()
     {
         // Lives on a child object; enemy, animator and body are taken from the parent.
-        MainScr = base.transform.parent.gameObject.GetComponent<EnemyBasik>();
-        _anim = base.transform.parent.gameObject.GetComponent<Animator>();
-        _rb = base.transform.parent.gameObject.GetComponent<Rigidbody2D>();
+        MainScr = transform.parent.gameObject.GetComponent<EnemyBasik>();
+        _anim = transform.parent.gameObject.GetComponent<Animator>();
+        _rb = transform.parent.gameObject.GetComponent<Rigidbody2D>();
         startedValue = TimerFreez;
     }
 

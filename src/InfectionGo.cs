@@ -79,8 +79,7 @@ public class InfectionGo : MonoBehaviour
         //включение игрока
         Player.SetActive(true);
         // Half a unit up so the player does not appear inside the body's collider.
-        Vector3 PlayerPos = new Vector3(transform.position.x, transform.position.y + 0.5f, Player.transform.position.z);
-        Player.transform.position = PlayerPos;
+        Player.transform.position = new Vector3(transform.position.x, transform.position.y + 0.5f, Player.transform.position.z);
 
         // Disabling this component stops it being chosen again; Respawn does not re-enable it.
         GetComponent<InfectionGo>().enabled = false;
@@ -109,9 +108,7 @@ public class InfectionGo : MonoBehaviour
         {
             // Gives 1 to 99; any nonzero value leaves the Dead state, and Respawn sets it back to
             // 0.
-            int Num = Random.Range(1, 100); 
-           
-            anim.SetInteger("Dead", Num);
+            anim.SetInteger("Dead", Random.Range(1, 100));
         }
         else if (_deadExp != null)
         {

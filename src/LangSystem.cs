@@ -21,16 +21,16 @@ public class langSystem : MonoBehaviour
         {
             if (PlayerPrefs.GetString("lang") == "RU")
             {
-                json = System.IO.File.ReadAllText(Application.streamingAssetsPath + "/language/ru-RU.json");
+                json = File.ReadAllText(Application.streamingAssetsPath + "/language/ru-RU.json");
             }
             if (PlayerPrefs.GetString("lang") == "EN")
             {
-                json = System.IO.File.ReadAllText(Application.streamingAssetsPath + "/language/en-EN.json");
+                json = File.ReadAllText(Application.streamingAssetsPath + "/language/en-EN.json");
             }
         }
         else
         {
-            json = System.IO.File.ReadAllText(Application.streamingAssetsPath + "/language/en-EN.json");
+            json = File.ReadAllText(Application.streamingAssetsPath + "/language/en-EN.json");
         }
         // JsonUtility fills the lang fields by name, so the JSON keys must be "Interface" and
         // "Guide".
