@@ -21,16 +21,16 @@ public class AutoResetSaves : MonoBehaviour
     /// </summary>
     void ResetSaves()
     {
-        // --- ПУНКТ 2a: Сохраненный язык ---
+        // --- Сохраненный язык ---
         // Запоминаем текущий язык перед удалением данных
         string currentLang = PlayerPrefs.GetString("lang", "EN"); // "EN" - язык по умолчанию в LangLoad, если ничего нет
 
-        // --- ПУНКТ 3a: Удаление лишних данных ---
+        // --- Удаление лишних данных ---
         // PlayerPrefs.DeleteAll() стирает ВСЕ записи.
         // Это удалит: нажата ли кнопка, скролл, открыт ли гайд.
         PlayerPrefs.DeleteAll();
 
-        // --- ПУНКТ 2b: Восстановление языка ---
+        // --- Восстановление языка ---
         PlayerPrefs.SetString("lang", currentLang);
 
         // Сохраняем изменения на диск

@@ -45,7 +45,7 @@ public class CustomSliderAttack : MonoBehaviour
 
         if (handle == null || point1 == null || point2 == null) return;
 
-        // 1. ДВИЖЕНИЕ ПОЛЗУНКА (Plan B)
+        // 1. ДВИЖЕНИЕ ПОЛЗУНКА
         // Считаем сколько проходить от времени (Distance / Speed * DeltaTime)
         float distance = Vector2.Distance(point1.anchoredPosition, point2.anchoredPosition);
         if (distance == 0) return; // Избегаем деления на ноль

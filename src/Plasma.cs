@@ -57,9 +57,8 @@ public class Plasma : MonoBehaviour
         }
         vectorToTarget.Normalize();
 
-        // 57.29578 converts radians to degrees. For example, a target straight above gives
-        // atan2(1,0) = 1.5708 rad, which is 90 degrees.
-        var rotZ = Mathf.Atan2(vectorToTarget.y, vectorToTarget.x) * 57.29578f;
+        // For example, a target straight above gives atan2(1,0) = 1.5708 rad, which is 90 degrees.
+        var rotZ = Mathf.Atan2(vectorToTarget.y, vectorToTarget.x) * Mathf.Rad2Deg;
         transform.rotation = Quaternion.Euler(0, 0, rotZ);
     }
     private void SearchTarget()

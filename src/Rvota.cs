@@ -57,9 +57,8 @@ public class Rvota : MonoBehaviour
         }
         vectorToTarget.Normalize();
 
-        // 57.29578 converts radians to degrees. For example, a target directly left gives
-        // atan2(0,-1) = 3.1416 rad, which is 180 degrees.
-        var rotZ = Mathf.Atan2(vectorToTarget.y, vectorToTarget.x) * 57.29578f;
+        // For example, a target directly left gives atan2(0,-1) = 3.1416 rad, which is 180 degrees.
+        var rotZ = Mathf.Atan2(vectorToTarget.y, vectorToTarget.x) * Mathf.Rad2Deg;
         transform.rotation = Quaternion.Euler(0, 0, rotZ);
     }
     private void SearchTarget()
